@@ -1,0 +1,11 @@
+namespace QuavoRix.DM
+{
+    /// <summary>
+    /// These are the kinds of dashboard object.
+    /// </summary>
+    public enum ObjectType
+    {
+        Category,
+        KPI
+    }
+}

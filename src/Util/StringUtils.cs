@@ -1,0 +1,48 @@
+using System;
+
+namespace QuavoRix.Util
+{
+    class StringUtils
+    {
+        /// <summary>
+        /// Takes the text between the last '/' and the last '?', or the end of the string. For
+        /// example, ".../items/42?x=1" gives 42. Non-numeric text makes Convert.ToInt32 throw.
+        /// </summary>
+        public static int GetIdForDetailView(string uri)
+        {
+            int index = uri.LastIndexOf("/");
+            int indexQuestionMark = uri.LastIndexOf("?");
+            if (indexQuestionMark == -1)
+            {
+                indexQuestionMark = uri.Length;
+            }
+            string id = uri.Substring(index + 1, indexQuestionMark - index - 1);
+
+            int result = Convert.ToInt32(id);
+
+            return result;
+        }
+
+        /// <summary>
+        /// Matches the first occurrence of param as plain text and returns "" when it is absent.
+        /// For example, "a=1&amp;b=2" with "b=" gives "2".
+        /// </summary>
+        public static string GetValueFromUri(string uri, string param)
+        {
+            int index = uri.IndexOf(param);
+            if (index == -1)
+            {
+                return "";
+            }
+
+            index = index + param.Length;
+            int indexEnd = uri.IndexOf("&", index);
+            if (indexEnd == -1)
+            {
+                indexEnd = uri.Length;
+            }
+
+            return uri.Substring(index, indexEnd - index);
+        }
+    }
+}
