@@ -453,8 +453,9 @@ namespace QuavoRix.BL
         /// <summary>
         /// Loads the KPI figures and pushes them to the top bar, bottom bar and KPI panel. The
         /// remote service is used when the cache has no KPI or when forced; otherwise the cache is
-        /// used. The wait cursor is set on entry and reset at the end, because every exception is
-        /// caught inside.
+        /// used. A read of the service that fails on the network falls back to the cache after the
+        /// connection message. The wait cursor is set on entry and reset at the end, because every
+        /// exception is caught inside.
         /// </summary>
         private void UpdateKpi(bool bForceRemoteService)
         {
@@ -491,7 +492,7 @@ namespace QuavoRix.BL
             }
             catch (System.Net.WebException ex)
             {
-                fallbackToCache = false;
+                fallbackToCache = true;
                 string StatusDescription = "";
 
                 // Connect failures and timeouts get fixed texts. Any other status shows its
@@ -585,8 +586,8 @@ namespace QuavoRix.BL
         }
 
         /// <summary>
-        /// The grid is repainted only while bRedrawgrid is set. Drawing stops once both the grid
-        /// and the picture box end above the panel's bottom edge.
+        /// The grid is repainted only while bRedrawgrid is set, that is while the grid view is in
+        /// front. Each paint clears the control, so every paint draws the grid again.
         /// </summary>
         private void GridControl_Paint(object sender, PaintEventArgs e)
         {
@@ -594,8 +595,6 @@ namespace QuavoRix.BL
             if (bRedrawgrid)
             {
                 DetailPanel.grid.ChartData(e.Graphics);
-                if ((Chart.Grid.GridBottom < DetailPanel.Height) && (DetailPanel.pictureBox.Bottom < DetailPanel.Height))
-                    bRedrawgrid = false;
             }
         }
 

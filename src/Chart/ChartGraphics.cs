@@ -437,11 +437,12 @@ namespace QuavoRix.Chart
         }
 
         /// <summary>
-        /// Width and Height here are the static values, which another instance may have set.
+        /// Width and Height here are the static values, which another instance may have set. The
+        /// image is 32 bits a pixel: Mono draws no 24-bit image on screen.
         /// </summary>
         public Image GetImage(ChartTypes ChartType)
         {
-            Image img = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            Image img = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
             Graphics gr = Graphics.FromImage(img);
 
             // The black background matches the frame fill, so pies get the same backdrop.

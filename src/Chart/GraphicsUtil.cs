@@ -99,7 +99,7 @@ namespace QuavoRix.Chart
 
             /// <summary>
             /// Fills rc with a two-vertex gradient through the native call; on failure it falls
-            /// back to a solid startColor fill. The HDC is released before returning.
+            /// back to a solid startColor fill, drawn after the HDC is released.
             /// </summary>
             public static bool Fill(Graphics gr, Rectangle rc,
                 Color startColor, Color endColor, FillDirection fillDir)
@@ -115,8 +115,8 @@ namespace QuavoRix.Chart
                 IntPtr hdc = gr.GetHdc();
                 bool ret = Win32Helper.GradientFill(hdc,
                     tris, (uint)tris.Length, mesh, (uint)mesh.Length, (uint)fillDir);
-                if (!ret) { gr.FillRectangle(new SolidBrush(startColor), rc); }
                 gr.ReleaseHdc(hdc);
+                if (!ret) { gr.FillRectangle(new SolidBrush(startColor), rc); }
 
                 return ret;
             }

@@ -3,7 +3,7 @@ namespace QuavoRix.Controls
     using System;
     using System.Drawing;
     using System.Windows.Forms;
-    using QuavoRix.Chart.GraphicsUtil;
+    using static QuavoRix.Chart.GraphicsUtil;
 
     /// <summary>
     /// Bottom strip of the dashboard: product title, vendor caption, optional last-sync time and an

@@ -6,24 +6,16 @@ using Microsoft.WindowsCE.Forms;
 using Microsoft.WindowsMobile.Telephony;
 
 using QuavoRix.BL;
-using QuavoRix.DA;
-using QuavoRix.BO;
 using QuavoRix.DM;
 
 
 using QuavoRix.Chart;
-using QuavoRix.Chart.ChartInfoItems;
-using QuavoRix.Chart.Graphics;
-using QuavoRix.Chart.GraphicsUtil;
-using QuavoRix.Chart.ItemValress;
-using QuavoRix.Chart.KPIInfoItems;
-using QuavoRix.Chart.OwnerInfoItems;
+using static QuavoRix.Chart.ChartInfoItems;
+using static QuavoRix.Chart.GraphicsUtil;
 
 
 using QuavoRix.Util;
 
-using QuavoRix.MessageBusiness;
-using TSPhone;
 namespace QuavoRix.Controls
 {
 	/// <summary>
@@ -304,6 +296,10 @@ namespace QuavoRix.Controls
         }
         private void pictureBox_MouseMove(object sender, MouseEventArgs e)
         {
+            // A touch screen reports moves only while pressed; a mouse moving with no button down
+            // is not a tap.
+            if (e.Button == MouseButtons.None)
+                return;
             bMousePressed = true;
             ShowTapValue(e);
         }
@@ -369,10 +365,9 @@ namespace QuavoRix.Controls
             PressDate.Left = x - PressValue.Width/3;
             PressDate.Top = PressValue.Bottom;
 
-            // The pie labels are only refreshed for slices after the first; index 0 leaves the pie
-            // labels with their previous text and colour, though they are still made visible
-            // below.
-            if (iBarIndex > 0)
+            // The pie labels take the tapped slice's value and colour; a miss (-1) has already
+            // thrown above.
+            if (iBarIndex >= 0)
             {   
                 PressValueP.ForeColor = ChartGraphics.PieSlices[iBarIndex].PieSliceColor;
                 PressDateP.ForeColor = ChartGraphics.PieSlices[iBarIndex].PieSliceColor;

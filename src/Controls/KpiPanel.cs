@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 using Microsoft.WindowsCE.Forms;
 using QuavoRix.DM;
-using QuavoRix.Chart.GraphicsUtil;
+using static QuavoRix.Chart.GraphicsUtil;
 using QuavoRix.Settings;
 
 namespace QuavoRix.Controls {
@@ -489,24 +489,24 @@ namespace QuavoRix.Controls {
 		}
 
 		public void SetKPI(KPI kpi) {
+			this.kpi = kpi;
+			rowsHeader.IsShowText = kpi.FeedItems.GetCount() > 0;
+			rowsHeader.Invalidate();
+			// Notify compares the new indicators against the snapshot of the data shown before. On
+			// the first call the list is empty, so Notify returns early and nothing is reported.
+			if (settings.WillNotify == true) { 
+				Notify();
+			} 
 			try {
-				// Snapshots the indicators of the outgoing KPI before it is replaced. On the first
-				// call this.kpi is null and the catch swallows the exception, leaving the list
-				// empty, so Notify returns early and nothing is reported.
+				// Snapshots the indicators now shown for the next call. The items are shared by
+				// every KPI and already replaced when this runs, so the snapshot cannot wait until
+				// the next call.
+				listofpreviousindicators.Clear();
 				for (int i = 0; i < this.kpi.FeedItems.GetCount(); i++) {
 					listofpreviousindicators.Add(this.kpi.FeedItems.GetFeedItemById(i).ItemValues.GetCurrent().ValueIndicator);
 				}
 			} catch {
 			}
-
-			this.kpi = kpi;
-			rowsHeader.IsShowText = kpi.FeedItems.GetCount() > 0;
-			rowsHeader.Invalidate();
-			// Notify must run after this.kpi points at the new data so it compares new indicators
-			// against the snapshot just taken.
-			if (settings.WillNotify == true) { 
-				Notify();
-			} 
 			CalcVScrollBar();
 			CalcFieldsDimension(Width);
 			Invalidate();

@@ -430,7 +430,7 @@ namespace QuavoRix.Controls
         {
             bool bHaveErrors = false;
             XmlNode xn3 = doc.FirstChild;
-            MyFeedErrors fe = new MyFeedErrors(xn3, xnsm);
+            FeedErrors fe = new FeedErrors(xn3, xnsm);
             try
             {
                 bHaveErrors = fe.CheckForErrors();
@@ -869,7 +869,8 @@ namespace QuavoRix.Controls
 
                 if (!(strSavedUrl == tbUrl.Text))
                     bIsChanged = true;
-                if (!(strSavedFeedId == tbFeedId.Text))
+                // Save takes the feed id from the server's list while it is shown.
+                if (!(strSavedFeedId == appSettings.FeedId))
                     bIsChanged = true;
                 // Like IsRefreshRateChanged, this detects an interval change only after Save. The
                 // category, colour and notify boxes are not compared.

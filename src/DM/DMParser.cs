@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using QuavoRix.Resources;
 
 namespace QuavoRix.DM
 {

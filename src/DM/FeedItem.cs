@@ -8,7 +8,6 @@ namespace QuavoRix.DM
     using System.Windows.Forms;
     using System.Drawing;
     using QuavoRix.Util;
-    using QuavoRix.DataServices;
     using System.Security.Cryptography;
     using System.Reflection;
 
