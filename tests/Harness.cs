@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using FeedService;
+using Microsoft.Win32;
+using QuavoRix.BL;
+using QuavoRix.Controls;
+using QuavoRix.DM;
+
+namespace QuavoRix.Tests
+{
+    /// <summary>
+    /// Runs test code on one long-lived UI thread, where all Windows Forms state lives.
+    /// </summary>
+    static class Ui
+    {
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            Thread thread = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        public static void Run(Action action)
+        {
+            Exception error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                work.Add(() => { try { action(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+                done.Wait();
+            }
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+    }
+
+    /// <summary>
+    /// The program as a user starts it: the feed service stand-in on a free loopback port, the
+    /// settings pointing at it, a fresh copy of its data, and message boxes answered Yes and
+    /// recorded. Construct and use it on the UI thread (Ui.Run).
+    /// </summary>
+    sealed class App : IDisposable
+    {
+        public const string SettingsKey = @"HKEY_CURRENT_USER\Software\QuavoRix";
+        public static readonly string CacheDir = Path.GetTempPath() + "pushbistorage";
+        public readonly string DataDir = Path.Combine(Path.GetTempPath(), "quavorix-tests-" + Guid.NewGuid());
+        public readonly int Port;
+        public readonly List<string> Messages = new List<string>();
+        public MainForm Form;
+        FeedServer server;
+        readonly System.Windows.Forms.Timer messageBoxes = new System.Windows.Forms.Timer();
+
+        public App(int refreshRate = 1440, string feedId = "QuavoRixDemo", bool notify = false, bool keepCache = false)
+        {
+            CopyDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"), DataDir);
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            StartServer();
+
+            Registry.SetValue(SettingsKey, "url", "127.0.0.1:" + Port);
+            Registry.SetValue(SettingsKey, "feedid", feedId);
+            Registry.SetValue(SettingsKey, "refreshrate", refreshRate.ToString());
+            Registry.SetValue(SettingsKey, "notify", notify ? "1" : "0");
+            foreach (string name in new[] { "secure", "activated", "colored", "category" })
+                Registry.SetValue(SettingsKey, name, "0");
+            using (RegistryKey device = Registry.LocalMachine.CreateSubKey("QuavoRix"))
+            {
+                device.DeleteValue("GUID", false);
+                device.DeleteValue("ID", false);
+            }
+            if (!keepCache && Directory.Exists(CacheDir)) Directory.Delete(CacheDir, true);
+
+            // What a new process starts with.
+            ItemValues.ListofItemLists.Clear();
+            QuavoRixStaticConstants.bActivated = false;
+            KpiPanel.settings.Update();
+
+            messageBoxes.Interval = 100;
+            messageBoxes.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    Messages.Add(box.Text + ": " + Get(box, "msgbox_text"));
+                    box.DialogResult = DialogResult.Yes;
+                }
+            };
+            messageBoxes.Start();
+        }
+
+        public QuavoRixLogicController Logic { get { return MainForm.quavoRixLogic; } }
+
+        public string FeedFile(string feedId) { return Path.Combine(DataDir, "feeds", feedId + ".xml"); }
+
+        public void StartServer() { server = new FeedServer(DataDir); server.Start(Port); }
+
+        public void StopServer() { server.Stop(); }
+
+        /// <summary>Starts the program as Program.Main does, up to its first screen.</summary>
+        public App Start()
+        {
+            Form = new MainForm();
+            Form.Show();
+            Pump(300);
+            return this;
+        }
+
+        public void Pump(int milliseconds)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        public void Pump(Func<bool> until, int timeoutMilliseconds = 15000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!until())
+            {
+                if (watch.ElapsedMilliseconds > timeoutMilliseconds) throw new TimeoutException("the program did not get there");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>Replaces text in a served feed file, as an editor of the feed would.</summary>
+        public void EditFeed(string feedId, string oldText, string newText)
+        {
+            string text = File.ReadAllText(FeedFile(feedId));
+            if (!text.Contains(oldText)) throw new ArgumentException(oldText);
+            File.WriteAllText(FeedFile(feedId), ReplaceFirst(text, oldText, newText));
+        }
+
+        static string ReplaceFirst(string text, string oldText, string newText)
+        {
+            int at = text.IndexOf(oldText, StringComparison.Ordinal);
+            return text.Substring(0, at) + newText + text.Substring(at + oldText.Length);
+        }
+
+        public void Dispose()
+        {
+            messageBoxes.Stop();
+            // The panels share static controls, so a form is hidden, never disposed.
+            if (Form != null) Form.Hide();
+            StopServer();
+            Directory.Delete(DataDir, true);
+        }
+
+        static void CopyDirectory(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string dir in Directory.GetDirectories(from)) CopyDirectory(dir, Path.Combine(to, Path.GetFileName(dir)));
+        }
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>A field of an object, public or not.</summary>
+        public static object Get(object target, string field)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, Any);
+                if (info != null) return info.GetValue(target);
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+
+        /// <summary>Calls a method of an object, public or not, as the event it handles would.</summary>
+        public static object Call(object target, string method, params object[] args)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                MethodInfo info = type.GetMethods(Any).FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length
+                    && m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(ok => ok));
+                if (info != null)
+                {
+                    try { return info.Invoke(target, args); }
+                    catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+                }
+            }
+            throw new MissingMethodException(target.GetType().Name, method);
+        }
+    }
+}
