@@ -15,6 +15,7 @@ using Microsoft.Win32;
 using QuavoRix.BL;
 using QuavoRix.Controls;
 using QuavoRix.DM;
+using Xunit;
 
 namespace QuavoRix.Tests
 {
@@ -42,6 +43,46 @@ namespace QuavoRix.Tests
                 done.Wait();
             }
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+    }
+
+    /// <summary>
+    /// Every test runs in this collection, one at a time; the user's settings, device
+    /// registration and cache are put back when the tests end.
+    /// </summary>
+    [CollectionDefinition("Program")]
+    public sealed class UserState : IDisposable, ICollectionFixture<UserState>
+    {
+        readonly Dictionary<string, object> settings = Snapshot(Registry.CurrentUser, @"Software\QuavoRix");
+        readonly Dictionary<string, object> device = Snapshot(Registry.LocalMachine, "QuavoRix");
+        readonly string savedCache = App.CacheDir + ".saved-by-tests";
+
+        public UserState()
+        {
+            if (Directory.Exists(App.CacheDir)) Directory.Move(App.CacheDir, savedCache);
+        }
+
+        public void Dispose()
+        {
+            Restore(Registry.CurrentUser, @"Software\QuavoRix", settings);
+            Restore(Registry.LocalMachine, "QuavoRix", device);
+            if (Directory.Exists(App.CacheDir)) Directory.Delete(App.CacheDir, true);
+            if (Directory.Exists(savedCache)) Directory.Move(savedCache, App.CacheDir);
+        }
+
+        static Dictionary<string, object> Snapshot(RegistryKey root, string path)
+        {
+            using (RegistryKey key = root.OpenSubKey(path))
+                return key == null ? new Dictionary<string, object>() : key.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
+        }
+
+        static void Restore(RegistryKey root, string path, Dictionary<string, object> values)
+        {
+            using (RegistryKey key = root.CreateSubKey(path))
+            {
+                foreach (string name in key.GetValueNames()) key.DeleteValue(name);
+                foreach (KeyValuePair<string, object> value in values) key.SetValue(value.Key, value.Value);
+            }
         }
     }
 

@@ -17,6 +17,7 @@ namespace QuavoRix.Tests
     /// <summary>
     /// One test a job, through the program as a user starts it.
     /// </summary>
+    [Collection("Program")]
     public class JobTests
     {
         const string DeviceKey = @"HKEY_LOCAL_MACHINE\QuavoRix";

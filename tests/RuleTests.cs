@@ -18,6 +18,7 @@ namespace QuavoRix.Tests
     /// <summary>
     /// The rules the jobs rest on.
     /// </summary>
+    [Collection("Program")]
     public class RuleTests
     {
         static void Range(float[] values, int lines, out float step, out int positive, out int negative)
@@ -139,7 +140,7 @@ namespace QuavoRix.Tests
         [Fact]
         public void DeviceIdIsTheMachineIdAndHostNameInHex()
         {
-            string machine = File.ReadAllText("/etc/machine-id").Trim();
+            string machine = File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : "";
             string hex = string.Concat(Encoding.ASCII.GetBytes(machine).Select(b => b.ToString("X2")))
                 + "-" + string.Concat(Encoding.ASCII.GetBytes(System.Net.Dns.GetHostName()).Select(b => b.ToString("X2")));
             Assert.Equal(hex, new GetDeviceInfo.DeviceID().ID);
