@@ -1,6 +1,5 @@
 namespace QuavoRix.DM
 {
-    using System;
     using System.Collections;
     using System.Collections.Generic;
     using System.Xml;
@@ -25,7 +24,7 @@ namespace QuavoRix.DM
 
         public IEnumerator GetEnumerator()
         {
-            return new FeedItemsEnum(feedItemList_);
+            return feedItemList_.GetEnumerator();
         }
 
         public FeedItem GetFeedItemById(int idx)
@@ -37,45 +36,6 @@ namespace QuavoRix.DM
         public int GetCount()
         {
             return feedItemList_.Count;
-        }
-    }
-
-    class FeedItemsEnum : IEnumerator
-    {
-        private List<FeedItem> feedItemList_;
-        /// <summary>
-        /// Starts before the first element, so MoveNext must be called before Current.
-        /// </summary>
-        private int position = -1;
-        public FeedItemsEnum(List<FeedItem> feedItemList)
-        {
-            feedItemList_ = feedItemList;
-        }
-
-        public bool MoveNext()
-        {
-            position++;
-            return (position < feedItemList_.Count);
-        }
-
-        public void Reset()
-        {
-            position = -1;
-        }
-
-        public object Current
-        {
-            get
-            {
-                try
-                {
-                    return feedItemList_[position];
-                }
-                catch (ArgumentOutOfRangeException)
-                {
-                    throw new InvalidOperationException();
-                }
-            }
         }
     }
 }
