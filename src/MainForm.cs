@@ -99,6 +99,23 @@ namespace QuavoRix
             quavoRixLogic.Start();
         }
 
+        /// <summary>
+        /// The device's forms have no dialog-key step for the arrow keys: they reach the focused
+        /// control, where the list and the detail view read them.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            switch (keyData)
+            {
+                case Keys.Up:
+                case Keys.Down:
+                case Keys.Left:
+                case Keys.Right:
+                    return false;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);

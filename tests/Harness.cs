@@ -175,6 +175,46 @@ namespace QuavoRix.Tests
             }
         }
 
+        /// <summary>
+        /// Presses keys as the message loop hands them on: each message goes to the focused control
+        /// through the form's key handling, then to the control itself unless that handling took it.
+        /// </summary>
+        public void Press(params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+            {
+                Send(Focused(Form) ?? Form, 0x100, (IntPtr)key, IntPtr.Zero);
+                if (key == Keys.Return) Send(Focused(Form) ?? Form, 0x102, (IntPtr)'\r', IntPtr.Zero);
+                Send(Focused(Form) ?? Form, 0x101, (IntPtr)key, IntPtr.Zero);
+            }
+        }
+
+        /// <summary>A press and a release of the left button at a point of the control.</summary>
+        public void Click(Control target, int x, int y)
+        {
+            IntPtr at = (IntPtr)((y << 16) | (x & 0xFFFF));
+            Send(target, 0x201, (IntPtr)1, at);
+            Send(target, 0x202, IntPtr.Zero, at);
+        }
+
+        static void Send(Control target, int msg, IntPtr wParam, IntPtr lParam)
+        {
+            Message message = Message.Create(target.Handle, msg, wParam, lParam);
+            if (target.PreProcessControlMessage(ref message) != PreProcessControlState.MessageProcessed)
+                typeof(Control).GetMethod("WndProc", Any).Invoke(target, new object[] { message });
+            Application.DoEvents();
+        }
+
+        static Control Focused(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                Control focused = child.Focused ? child : Focused(child);
+                if (focused != null) return focused;
+            }
+            return null;
+        }
+
         /// <summary>Replaces text in a served feed file, as an editor of the feed would.</summary>
         public void EditFeed(string feedId, string oldText, string newText)
         {

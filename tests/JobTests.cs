@@ -155,9 +155,7 @@ namespace QuavoRix.Tests
                         Assert.NotEqual(Color.FromArgb(47, 43, 42).ToArgb(), shot.GetPixel(3, 2).ToArgb());
                     }
 
-                    App.Call(list, "OnKeyUp", new KeyEventArgs(Keys.Down));
-                    App.Call(list, "OnKeyUp", new KeyEventArgs(Keys.Down));
-                    App.Call(list, "OnKeyPress", new KeyPressEventArgs('\r'));
+                    app.Press(Keys.Down, Keys.Down, Keys.Return);
                     Assert.Equal("Gross Margin", app.Logic.TopBarControl.Title);
                     Assert.True(app.Logic.DetailPanel.Visible);
                 }
@@ -223,14 +221,17 @@ namespace QuavoRix.Tests
                     QuavoRixStaticConstants.GridControl.Refresh();
                     Assert.True(Grid.IsPainted);
 
-                    App.Call(detail, "OnKeyUp", new KeyEventArgs(Keys.Left));
+                    app.Press(Keys.Left);
                     Assert.True(app.Logic.KpiPanel.Visible);
                     Assert.Equal("Options", app.Form.menuItem1.Text);
 
-                    // An item with 24 values has no pie tab: the second tab is the line.
+                    // An item with 24 values has no pie tab: the second tab is the line. Its grid
+                    // runs below the screen, and Down scrolls.
                     OpenRow(app, 3);
                     App.Call(detail, "DetailPanel_MouseUp", detail, Tap(Screen.PrimaryScreen.Bounds.Width / 2, 5));
                     Assert.Equal("Line", QuavoRixStaticConstants.strCurrentControl);
+                    app.Press(Keys.Down);
+                    Assert.Equal(-16, detail.AutoScrollPosition.Y);
                 }
             });
         }
@@ -259,9 +260,11 @@ namespace QuavoRix.Tests
                     Assert.True(app.Logic.KpiPanel.Visible);
                     Assert.Equal("SalesEast", Registry.GetValue(App.SettingsKey, "feedid", null));
 
+                    // Reset lies below the screen: scrolled down, a press and a release on it.
                     app.Form.menuItem1.PerformClick();
-                    App.Call(options, "OptionsPanel_MouseUp", options, TapCentre((Control)App.Get(options, "ResetButton")));
-                    app.Pump(() => app.Messages.Count > 0);
+                    options.AutoScrollPosition = new Point(0, options.DisplayRectangle.Height);
+                    Point reset = TapCentre((Control)App.Get(options, "ResetButton")).Location;
+                    app.Click(options, reset.X, reset.Y);
                     Assert.Equal("Reset: Are you sure you want to reset settings?", app.Messages.Single());
                     Assert.Equal("ws.feedservice.example", options.tbUrl.Text);
                     Assert.Equal("QuavoRixDemo", feedId.Text);
@@ -284,10 +287,9 @@ namespace QuavoRix.Tests
                     Assert.True(app.Logic.ActivatePanel.Visible);
                     QuavoRixStaticConstants.Activate_TextServer.Text = "127.0.0.1:" + app.Port;
 
-                    QuavoRixStaticConstants.Activate_Text.Text = "";
+                    QuavoRixStaticConstants.Activate_Text.Text = "ZZZZZ";
                     app.Form.menuItem2.PerformClick();
-                    app.Pump(() => app.Messages.Count == 2);
-                    Assert.Equal(": Invalid activation code", app.Messages[1]);
+                    Assert.Equal(": Invalid activation code", Assert.Single(app.Messages));
                     Assert.Null(Registry.GetValue(DeviceKey, "GUID", null));
 
                     QuavoRixStaticConstants.Activate_Text.Text = "A1B2C";
@@ -336,12 +338,15 @@ namespace QuavoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (App app = new App().Start())
+                using (App app = new App(feedId: "SalesEast", notify: true).Start())
                 {
+                    // A feed with more KPIs than the last one shows all its rows.
                     app.Form.menuItem1.PerformClick();
-                    app.Logic.OptionsPanel.cbNotify.Checked = true;
+                    ((TextBox)App.Get(app.Logic.OptionsPanel, "tbFeedId")).Text = "QuavoRixDemo";
                     app.Form.menuItem2.PerformClick();
-                    app.Pump(() => KpiPanel.settings.WillNotify);
+                    app.Pump(() => app.Logic.TopBarControl.Title == "QuavoRix Demo KPIs");
+                    app.Pump(200);
+                    Assert.Equal(6, app.Logic.KpiPanel.numberOfLinesJustDrawing);
 
                     app.EditFeed("QuavoRixDemo", "<valueIndicator>1</valueIndicator>", "<valueIndicator>-1</valueIndicator>");
                     TextWriter console = Console.Out;

@@ -20,19 +20,20 @@ namespace QuavoRix.BL
         
         /// <summary>
         /// These controls are created once when the class is first used and shared by every screen
-        /// that reads them.
+        /// that reads them. The views are panels, which take no focus, so the detail panel keeps
+        /// it and reads the keys.
         /// </summary>
         public static TextBox Activate_Text = new TextBox();
         public static TextBox Activate_TextServer = new TextBox();
-        public static Control ChartControl = new Control();
-        public static Control NewsControl = new Control();
-        public static Control GridControl = new Control();
-        public static Control ContactControl = new Control();
+        public static Control ChartControl = new Panel();
+        public static Control NewsControl = new Panel();
+        public static Control GridControl = new Panel();
+        public static Control ContactControl = new Panel();
 
         public static ChartGraphics chartGraphics;
 
-        public static Control PieControl = new Control();
-        public static Control LineControl = new Control();
+        public static Control PieControl = new Panel();
+        public static Control LineControl = new Panel();
 
         /// <summary>
         /// Index of the feed item the Grid reads; it must name an existing item before a grid is

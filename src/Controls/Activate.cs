@@ -54,7 +54,7 @@ namespace QuavoRix.Controls
 
         /// <summary>
         /// Asks the service to activate this device with the code and returns the device's GUID. A
-        /// reported error, shown by FeedErrors.CheckForErrors, is thrown with its message.
+        /// reported error is thrown with its message, which the controller shows.
         /// </summary>
         public string ActivateDevice(string server, string code)
         {
@@ -79,13 +79,10 @@ namespace QuavoRix.Controls
             xnsm.AddNamespace("quavorix", doc.DocumentElement.NamespaceURI);
             XmlNode root = doc.FirstChild;
             FeedErrors errors = new FeedErrors(root, xnsm);
-            if (!errors.CheckForErrors())
+            foreach (Errors error in errors.feedErrors)
             {
-                foreach (Errors error in errors.feedErrors)
-                {
-                    if (error.Code != "1" && error.Code != "")
-                        throw new Exception(error.ErrorMessage);
-                }
+                if (error.Code != "1" && error.Code != "")
+                    throw new Exception(error.ErrorMessage);
             }
             return XmlUtils.GetNodeStringValue(root, "mobileId", xnsm);
         }

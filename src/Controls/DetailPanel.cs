@@ -597,6 +597,7 @@ namespace QuavoRix.Controls
             // matches the final layout.
             lbBottomAnchor.Top = MainForm.quavoRixLogic.CalculateBottom();
             Visible = true;
+            Focus();
         }
 
 

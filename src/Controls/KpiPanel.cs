@@ -524,11 +524,11 @@ namespace QuavoRix.Controls {
 
 			if (listofpreviousindicators.Count < 1)
 				return;
-			for (int i = 0; i < kpi.FeedItems.GetCount(); i++) {
+			for (int i = 0; i < kpi.FeedItems.GetCount() && i < listofpreviousindicators.Count; i++) {
 				// A KPI is queued only when it is red now, was not red in the previous snapshot,
 				// and is not already in listofnotifies, so a KPI that stays red raises no second
-				// notice. listofpreviousindicators[i] assumes the old list was at least as long as
-				// the new one and in the same order.
+				// notice. Items are compared by position; those past the end of a shorter
+				// snapshot have no previous indicator and are not compared.
 				if (kpi.FeedItems.GetFeedItemById(i).ItemValues.GetCurrent().ValueIndicator == ItemValue.ValueIndicatorType.RedFront && kpi.FeedItems.GetFeedItemById(i).ItemValues.GetCurrent().ValueIndicator != listofpreviousindicators[i] && !listofnotifies.Contains(kpi.FeedItems.GetFeedItemById(i).ItemShortTitle)) {
 					listtonotify.Add(kpi.FeedItems.GetFeedItemById(i).ItemShortTitle);
 

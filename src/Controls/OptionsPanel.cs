@@ -312,6 +312,9 @@ namespace QuavoRix.Controls
         public OptionsPanel()
         {
             InitializeComponent();
+            // As on the device, a tap on the panel does not select it; desktop Windows Forms would,
+            // and would select its first box and scroll to it between the press and the release.
+            SetStyle(ControlStyles.Selectable, false);
             // The order of these items is the index mapping used by setCbRefreshTime and
             // getRefreshRateFromCb.
             cbRefreshTime.Items.Add("none");
