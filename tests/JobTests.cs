@@ -338,12 +338,14 @@ namespace QuavoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (App app = new App(feedId: "SalesEast", notify: true).Start())
+                using (App app = new App(feedId: "SalesEast").Start())
                 {
-                    // A feed with more KPIs than the last one shows all its rows.
+                    // Alerts on, and a feed with more KPIs than the last one, which shows all its rows.
                     app.Form.menuItem1.PerformClick();
+                    app.Logic.OptionsPanel.cbNotify.Checked = true;
                     ((TextBox)App.Get(app.Logic.OptionsPanel, "tbFeedId")).Text = "QuavoRixDemo";
                     app.Form.menuItem2.PerformClick();
+                    app.Pump(() => KpiPanel.settings.WillNotify);
                     app.Pump(() => app.Logic.TopBarControl.Title == "QuavoRix Demo KPIs");
                     app.Pump(200);
                     Assert.Equal(6, app.Logic.KpiPanel.numberOfLinesJustDrawing);
