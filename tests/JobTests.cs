@@ -225,13 +225,17 @@ namespace QuavoRix.Tests
                     Assert.True(app.Logic.KpiPanel.Visible);
                     Assert.Equal("Options", app.Form.menuItem1.Text);
 
-                    // An item with 24 values has no pie tab: the second tab is the line. Its grid
-                    // runs below the screen, and Down scrolls.
+                    // An item with 24 values has no pie tab: the second tab is the line, the third
+                    // the grid. Its grid runs below the screen, and Down scrolls it up on screen.
                     OpenRow(app, 3);
                     App.Call(detail, "DetailPanel_MouseUp", detail, Tap(Screen.PrimaryScreen.Bounds.Width / 2, 5));
                     Assert.Equal("Line", QuavoRixStaticConstants.strCurrentControl);
+                    App.Call(detail, "DetailPanel_MouseUp", detail, Tap(Screen.PrimaryScreen.Bounds.Width * 5 / 6, 5));
+                    int top = QuavoRixStaticConstants.GridControl.Top;
                     app.Press(Keys.Down);
+                    detail.Refresh();
                     Assert.Equal(-16, detail.AutoScrollPosition.Y);
+                    Assert.Equal(top - 16, QuavoRixStaticConstants.GridControl.Top);
                 }
             });
         }

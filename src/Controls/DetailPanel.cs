@@ -129,24 +129,25 @@ namespace QuavoRix.Controls
 
                 // The tab strip is two text lines high, measured from sample text in the current
                 // font, and every chart view is pushed below it. On smartphones no tabs are drawn
-                // and the views start at the top.
+                // and the views start at the top. Either place is lifted by the scroll offset, so the
+                // views scroll with the panel.
                 float testHeight = e.Graphics.MeasureString("Dummy", this.Font).Height;
 
-                QuavoRixStaticConstants.GridControl.Top = (int)testHeight * 2;
-                QuavoRixStaticConstants.NewsControl.Top = (int)testHeight * 2;
-                QuavoRixStaticConstants.ChartControl.Top = (int)testHeight * 2;
-                QuavoRixStaticConstants.ContactControl.Top = (int)testHeight * 2;
-                QuavoRixStaticConstants.PieControl.Top = (int)testHeight * 2;
-                QuavoRixStaticConstants.LineControl.Top = (int)testHeight * 2;
+                QuavoRixStaticConstants.GridControl.Top = (int)testHeight * 2 + AutoScrollPosition.Y;
+                QuavoRixStaticConstants.NewsControl.Top = (int)testHeight * 2 + AutoScrollPosition.Y;
+                QuavoRixStaticConstants.ChartControl.Top = (int)testHeight * 2 + AutoScrollPosition.Y;
+                QuavoRixStaticConstants.ContactControl.Top = (int)testHeight * 2 + AutoScrollPosition.Y;
+                QuavoRixStaticConstants.PieControl.Top = (int)testHeight * 2 + AutoScrollPosition.Y;
+                QuavoRixStaticConstants.LineControl.Top = (int)testHeight * 2 + AutoScrollPosition.Y;
             }
             else
             {
-                QuavoRixStaticConstants.GridControl.Top = 0;
-                QuavoRixStaticConstants.NewsControl.Top = 0;
-                QuavoRixStaticConstants.ChartControl.Top = 0;
-                QuavoRixStaticConstants.ContactControl.Top = 0;
-                QuavoRixStaticConstants.PieControl.Top = 0;
-                QuavoRixStaticConstants.LineControl.Top = 0;
+                QuavoRixStaticConstants.GridControl.Top = AutoScrollPosition.Y;
+                QuavoRixStaticConstants.NewsControl.Top = AutoScrollPosition.Y;
+                QuavoRixStaticConstants.ChartControl.Top = AutoScrollPosition.Y;
+                QuavoRixStaticConstants.ContactControl.Top = AutoScrollPosition.Y;
+                QuavoRixStaticConstants.PieControl.Top = AutoScrollPosition.Y;
+                QuavoRixStaticConstants.LineControl.Top = AutoScrollPosition.Y;
             }
             // When the orientation text no longer matches the stored value, the screen has
             // rotated. The layout is recomputed and the current row reloaded, and the new
