@@ -236,6 +236,13 @@ namespace QuavoRix.Tests
                     detail.Refresh();
                     Assert.Equal(-16, detail.AutoScrollPosition.Y);
                     Assert.Equal(top - 16, QuavoRixStaticConstants.GridControl.Top);
+
+                    // An item with one value opens too, with no pie tab, though its line has one point.
+                    app.Press(Keys.Left);
+                    OpenRow(app, 4);
+                    Assert.True(detail.Visible);
+                    App.Call(detail, "DetailPanel_MouseUp", detail, Tap(Screen.PrimaryScreen.Bounds.Width / 2, 5));
+                    Assert.Equal("Line", QuavoRixStaticConstants.strCurrentControl);
                 }
             });
         }

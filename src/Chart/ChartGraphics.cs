@@ -423,8 +423,9 @@ namespace QuavoRix.Chart
             //for line charts
             else if (ChartType == ChartTypes.Line)
             {
-                //Draw the line itself
-                gr.DrawLines(new Pen(Color.FromArgb(116, 155, 108), 2), LinteP);
+                //Draw the line itself; GDI+ here refuses a line of one point, which the device drew as nothing
+                if (LinteP.Length > 1)
+                    gr.DrawLines(new Pen(Color.FromArgb(116, 155, 108), 2), LinteP);
 
                 //Plot the individual points with ellipses
                 for (int i = 0; i < LinteP.Length; i++)
