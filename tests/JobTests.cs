@@ -43,8 +43,11 @@ namespace QuavoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (App app = new App().Start())
+                using (App app = new App())
                 {
+                    // The served feed begins with an XML declaration.
+                    File.WriteAllText(app.FeedFile("QuavoRixDemo"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + File.ReadAllText(app.FeedFile("QuavoRixDemo")));
+                    app.Start();
                     Assert.Equal(6, app.Logic.KPI.FeedItems.GetCount());
                     Assert.Equal("Monthly Revenue", Item(app, 0).ItemTitle);
                     Assert.Equal("QuavoRix Demo KPIs", app.Logic.TopBarControl.Title);
@@ -322,6 +325,20 @@ namespace QuavoRix.Tests
                     Assert.Null(Registry.GetValue(DeviceKey, "GUID", null));
                     Assert.True(options.tbUrl.Enabled);
                 }
+
+                // An activated device started with the server down: Options shows the saved feed,
+                // and Done keeps it.
+                using (App app = new App(feedId: "SalesEast"))
+                {
+                    Registry.SetValue(App.SettingsKey, "activated", "1");
+                    app.StopServer();
+                    app.Start();
+                    app.Form.menuItem1.PerformClick();
+                    Assert.True(((TextBox)App.Get(app.Logic.OptionsPanel, "tbFeedId")).Visible);
+                    app.Form.menuItem2.PerformClick();
+                    Assert.Equal("SalesEast", Registry.GetValue(App.SettingsKey, "feedid", null));
+                    app.StartServer();
+                }
             });
         }
 
@@ -408,9 +425,18 @@ namespace QuavoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (App app = new App(feedId: "Nope").Start())
+                using (App app = new App().Start())
                 {
+                    app.Form.menuItem1.PerformClick();
+                    ((TextBox)App.Get(app.Logic.OptionsPanel, "tbFeedId")).Text = "Nope";
+                    app.Form.menuItem2.PerformClick();
+                    app.Pump(() => app.Messages.Count > 0);
                     Assert.Equal(": Feed Nope not found(2)", app.Messages.Single());
+
+                    // The cached feed is shown again, and its rows still open.
+                    OpenRow(app, 0);
+                    Assert.True(app.Logic.DetailPanel.Visible);
+                    Assert.Single(app.Messages);
                 }
             });
         }

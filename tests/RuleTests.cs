@@ -50,6 +50,30 @@ namespace QuavoRix.Tests
 
             Range(new[] { 30f, -70f }, 5, out step, out positive, out negative);
             Assert.Equal(new[] { 2, 3 }, new[] { positive, negative });
+
+            Range(new float[0], 5, out step, out positive, out negative);
+            Assert.Equal(new[] { 5, 0 }, new[] { positive, negative });
+        }
+
+        static Bitmap Bars(float step)
+        {
+            ChartInfoItems items = new ChartInfoItems();
+            foreach (float value in new[] { 1.3f, 2.7f }) items.AddChartInfoItem(new ChartInfoItem("", value * step));
+            return (Bitmap)new ChartGraphics(items, 200, 150, 5, 0, step).GetImage(ChartGraphics.ChartTypes.Bar);
+        }
+
+        [Fact]
+        public void AxisLabelsAreScaledWithTheScaleText()
+        {
+            Ui.Run(() =>
+            {
+                // Five steps of 200 beside "x1K" and of 2000 beside "x10K" both read 0.2 to 1.0; the
+                // scale texts lie below the frame, whose bottom is at 128.
+                using (Bitmap small = Bars(200), large = Bars(2000))
+                    for (int y = 0; y < 128; y++)
+                        for (int x = 0; x < 200; x++)
+                            Assert.Equal(large.GetPixel(x, y), small.GetPixel(x, y));
+            });
         }
 
         [Fact]

@@ -406,7 +406,8 @@ namespace QuavoRix.BL
         /// </summary>
         private void timerDelayUpdate_Tick(object sender, EventArgs e)
         {
-            this.timerDelayUpdate.Enabled = false ;
+            // The timer that ticked, which a second click may already have replaced in the field.
+            ((Timer)sender).Dispose();
             this.UpdateKpi(true);
         }
 
@@ -454,8 +455,9 @@ namespace QuavoRix.BL
         /// Loads the KPI figures and pushes them to the top bar, bottom bar and KPI panel. The
         /// remote service is used when the cache has no KPI or when forced; otherwise the cache is
         /// used. A read of the service that fails on the network falls back to the cache after the
-        /// connection message. The wait cursor is set on entry and reset at the end, because every
-        /// exception is caught inside.
+        /// connection message; any other failure, such as a feed that can't be parsed, falls back to
+        /// it too. The wait cursor is set on entry and reset at the end, because every exception is
+        /// caught inside.
         /// </summary>
         private void UpdateKpi(bool bForceRemoteService)
         {
@@ -517,7 +519,7 @@ namespace QuavoRix.BL
             }
             catch (Exception ex)
             {
-           
+                fallbackToCache = true;
             }
 
             // This block runs the reload only when fallbackToCache is true and the cache holds KPI
@@ -566,6 +568,8 @@ namespace QuavoRix.BL
             DetailPanel.Controls.Add(NewsControl);
 
             GridControl.BackColor = Color.Black;
+            // Tabs runs on every row click, so the handler is removed before it is added again.
+            GridControl.Paint -= new PaintEventHandler(GridControl_Paint);
             GridControl.Paint += new PaintEventHandler(GridControl_Paint);
             DetailPanel.Controls.Add(GridControl);
 
@@ -602,6 +606,8 @@ namespace QuavoRix.BL
         {
             Activate_Button.Visible = false;
             Activate_Button.Location = new Point(15, (optionsPanel.cbNotify.Bottom + 2));
+            // Called on every visit to Options, so the handler is removed before it is added again.
+            Activate_Button.Click -= new EventHandler(Activate_Button_KeyDown);
             Activate_Button.Click += new EventHandler(Activate_Button_KeyDown);
             OptionsPanel.Controls.Add(Activate_Button);
         }
@@ -706,11 +712,13 @@ namespace QuavoRix.BL
             this.OptionsPanel.Hide();
             Activate_TextServer.Size = new Size(198, 21);
             Activate_TextServer.Location = new Point(activatePanel.label1.Left, 140);
-            // Each call adds the focus handlers again, so the same boxes collect one more handler
-            // per visit.
+            // Each call removes the focus handlers before adding them, so the same boxes keep one
+            // handler each however often the screen is shown.
             Activate_TextServer.Name = "textBox2";
             Activate_TextServer.TabIndex = 2;
             Activate_TextServer.Visible = true;
+            Activate_TextServer.GotFocus -= new EventHandler(activatePanel.Activate_Text_GotFocus);
+            Activate_TextServer.LostFocus -= new EventHandler(activatePanel.Activate_Text_LostFocus);
             Activate_TextServer.GotFocus += new EventHandler(activatePanel.Activate_Text_GotFocus);
             Activate_TextServer.LostFocus += new EventHandler(activatePanel.Activate_Text_LostFocus);
             Activate_TextServer.Top = activatePanel.label2.Bottom + 2;
@@ -722,6 +730,8 @@ namespace QuavoRix.BL
             Activate_Text.Name = "textBox1";
             Activate_Text.TabIndex = 0;
             Activate_Text.Visible = true;
+            Activate_Text.GotFocus -= new EventHandler(activatePanel.Activate_Text_GotFocus);
+            Activate_Text.LostFocus -= new EventHandler(activatePanel.Activate_Text_LostFocus);
             Activate_Text.GotFocus += new EventHandler(activatePanel.Activate_Text_GotFocus);
             Activate_Text.LostFocus += new EventHandler(activatePanel.Activate_Text_LostFocus);
             Activate_Text.Top = activatePanel.label1.Bottom + 2;
@@ -759,11 +769,18 @@ namespace QuavoRix.BL
             this.TopBarControl.IsBackButtonPresent = false;
         }
         /// <summary>
-        /// Builds the Done/Menu soft-key menu for the options screen. It does nothing when mainMenu
-        /// is null, and mainMenu is built only on smartphones in Start().
+        /// Sets miActivate's label from the stored activation state, then builds the Done/Menu
+        /// soft-key menu for the options screen. The menu is not built when mainMenu is null, and
+        /// mainMenu is built only on smartphones in Start().
         /// </summary>
         private void ActivateOptionsPanelMenu()
         {
+            // The label follows the stored activation state. ActivateinOptions(int) branches on
+            // this text, on touch devices too, where the item is in no menu.
+            if (settings.IsActivated)
+                this.miActivate.Text = "DeActivate";
+            else
+                this.miActivate.Text = "Activate";
             if (mainMenu == null)
             {
                 return;
@@ -786,12 +803,6 @@ namespace QuavoRix.BL
             miMenu.MenuItems.Add(miHome);
 
 
-            // The label follows the stored activation state. ActivateinOptions(int) branches on
-            // this text.
-            if (settings.IsActivated)
-                this.miActivate.Text = "DeActivate";
-            else
-                this.miActivate.Text = "Activate";
             // miActivate is one shared item that is added again on every visit. Removing the
             // handler before adding it keeps one click from running activation several times.
             this.miActivate.Click -= new EventHandler(Activate_Button_KeyDown);
@@ -948,8 +959,8 @@ namespace QuavoRix.BL
 
         }
         /// <summary>
-        /// A new one-shot timer is created for each click. The 50 ms delay lets the click return
-        /// before the blocking remote read starts.
+        /// A new one-shot timer is created for each click and disposed when it ticks. The 50 ms
+        /// delay lets the click return before the blocking remote read starts.
         /// </summary>
         public void TopBarControl_onRefreshClick()
         {

@@ -230,10 +230,11 @@ namespace QuavoRix.Chart
                     int iCurrentHeight = p1_.Y - (p1_.Y - p1.Y) * i / numberOfHLinesP_;
 
                     string sYAxisText;
-                    // Only values above 999 are shown scaled. With a step of 5000 and 2 positive
-                    // lines the factor is 0.0001, so 5000 reads "0.5", 10000 reads "1.0", and the
-                    // scale text is "x10K".
-                    if (fCurrentValue > 999)
+                    // Every label is shown scaled while a scale text is drawn, that is for factors
+                    // below 0.01. With a step of 5000 and 2 positive lines the factor is 0.0001, so
+                    // 5000 reads "0.5", 10000 reads "1.0", and the scale text is "x10K"; with four
+                    // steps of 250, 250 reads "0.3" beside "x1K".
+                    if (fScaleFactor * 1000 < 10)
                         sYAxisText = stringAxisYForValue(fCurrentValue * fScaleFactor);
                     else
                         sYAxisText = fCurrentValue.ToString();
@@ -292,7 +293,7 @@ namespace QuavoRix.Chart
                     int iCurrentHeight = p1_.Y + (p4.Y - p1_.Y) * i / numberOfHLinesN_;
 
                     string sYAxisText;
-                    if (fCurrentValue < -999)
+                    if (fScaleFactor * 1000 < 10)
                         sYAxisText = stringAxisYForValue(fCurrentValue * fScaleFactor);
                     else
                         sYAxisText = fCurrentValue.ToString();
@@ -423,18 +424,28 @@ namespace QuavoRix.Chart
             //for line charts
             else if (ChartType == ChartTypes.Line)
             {
+                Pen penLine = new Pen(Color.FromArgb(116, 155, 108), 2);
+                Brush brushPoint = new SolidBrush(Color.FromArgb(116, 155, 108));
+                Brush brushPointCentre = new SolidBrush(Color.Black);
                 //Draw the line itself; GDI+ here refuses a line of one point, which the device drew as nothing
                 if (LinteP.Length > 1)
-                    gr.DrawLines(new Pen(Color.FromArgb(116, 155, 108), 2), LinteP);
+                    gr.DrawLines(penLine, LinteP);
 
-                //Plot the individual points with ellipses
+                //Plot the individual points with ellipses, each a black centre on a green dot
                 for (int i = 0; i < LinteP.Length; i++)
                 {
-                    gr.FillEllipse(new SolidBrush(Color.Black), LinteP[i].X - 2, LinteP[i].Y - 3, 6, 6);
-                    gr.FillEllipse(new SolidBrush(Color.FromArgb(116, 155, 108)), LinteP[i].X - 4, LinteP[i].Y - 4, 8, 8);
+                    gr.FillEllipse(brushPoint, LinteP[i].X - 4, LinteP[i].Y - 4, 8, 8);
+                    gr.FillEllipse(brushPointCentre, LinteP[i].X - 2, LinteP[i].Y - 3, 6, 6);
                 }
+                penLine.Dispose();
+                brushPoint.Dispose();
+                brushPointCentre.Dispose();
             }
 
+            fontAxisText.Dispose();
+            brushAxisText.Dispose();
+            brushGraphBackground.Dispose();
+            penGrid.Dispose();
         }
 
         /// <summary>
@@ -447,10 +458,13 @@ namespace QuavoRix.Chart
             Graphics gr = Graphics.FromImage(img);
 
             // The black background matches the frame fill, so pies get the same backdrop.
-            gr.FillRectangle(new SolidBrush(Color.FromArgb(0, 0, 0)), new Rectangle(0, 0, Width, Height));
+            Brush brushBackground = new SolidBrush(Color.FromArgb(0, 0, 0));
+            gr.FillRectangle(brushBackground, new Rectangle(0, 0, Width, Height));
+            brushBackground.Dispose();
 
             Rectangle rect = new Rectangle(0, 0, Width, Height);
             Render(ref gr, rect, ChartType);
+            gr.Dispose();
             return img;
         }
 

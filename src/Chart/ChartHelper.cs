@@ -131,8 +131,9 @@ namespace QuavoRix.Chart
 
             // Round the scale step up to a multiple of 5
             float maxScaleValue = GetSpecialRoundValue(fMaxYValue - fMinYValue, numberOfLines, 5);
-            // When every value is on one side of zero, all lines go to that side.
-            if (nPositiveValue > 0 && nNegativeValue == 0)
+            // When every value is on one side of zero, all lines go to that side; an empty list
+            // gets them above zero too, with a step of 0.
+            if (nNegativeValue == 0)
             {
                 nLinesP = numberOfLines;
                 nLinesN = 0;

@@ -64,12 +64,16 @@ namespace QuavoRix.Chart
         }
         /// <summary>
         /// Builds parallel lists whose index 0 is the header row, so index i+1 holds item value i.
-        /// The lists are only cleared at the end of ChartData, so calling this twice without
-        /// drawing appends duplicates.
+        /// The lists are cleared first, so entries left by a call that failed partway are not
+        /// drawn again.
         /// </summary>
         public void SetData()
         {
-          
+            Dates.Clear();
+            ActualValues.Clear();
+            Variance.Clear();
+            Previous.Clear();
+            Indicator.Clear();
           
 
             CurrentIdx = QuavoRixStaticConstants.iCurrentIndex;
@@ -122,8 +126,8 @@ namespace QuavoRix.Chart
             
                 try
                 {
-                    // Any failure reading the data ends the draw with a message box, leaving
-                    // already appended list entries in place for the next call.
+                    // Any failure reading the data ends the draw with a message box; the next
+                    // call clears the entries already appended.
                     SetData();
                 }
                 catch
@@ -227,8 +231,8 @@ namespace QuavoRix.Chart
                 
                 // Vertical lines are drawn only between data rows, starting at the first data row,
                 // with the first and third lines placed by sample text widths rather than the
-                // column width.
-                for(int j=1;j<Columns;j++)
+                // column width. An item with no values has no data row and gets none.
+                for(int j=1;j<Columns && RowRectangles.Count > 1;j++)
                 {
                     if (j == 1)
                     {

@@ -55,6 +55,8 @@ namespace QuavoRix.Controls
             {
                 components.Dispose();
             }
+            if (disposing)
+                penLine.Dispose();
             base.Dispose(disposing);
         }
 

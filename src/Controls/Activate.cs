@@ -67,17 +67,16 @@ namespace QuavoRix.Controls
             WebRequest webRequest = WebRequest.Create(url);
             webRequest.Timeout = 20000;
             webRequest.Credentials = CredentialCache.DefaultCredentials;
-            WebResponse webResponse = webRequest.GetResponse();
-            StreamReader srd = new StreamReader(webResponse.GetResponseStream());
-            string strReturn = srd.ReadToEnd();
-            srd.Close();
-            webResponse.Close();
+            string strReturn;
+            using (WebResponse webResponse = webRequest.GetResponse())
+            using (StreamReader srd = new StreamReader(webResponse.GetResponseStream()))
+                strReturn = srd.ReadToEnd();
 
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(strReturn);
             XmlNamespaceManager xnsm = new XmlNamespaceManager(doc.NameTable);
             xnsm.AddNamespace("quavorix", doc.DocumentElement.NamespaceURI);
-            XmlNode root = doc.FirstChild;
+            XmlNode root = doc.DocumentElement;
             FeedErrors errors = new FeedErrors(root, xnsm);
             foreach (Errors error in errors.feedErrors)
             {

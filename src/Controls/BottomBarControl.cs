@@ -42,6 +42,7 @@ namespace QuavoRix.Controls
                 // Until a value is assigned the sync text is not drawn at all, because the default
                 // DateTime would otherwise show as a real time.
                 bLastSyncDateSet = true;
+                Invalidate();
             }
         }
 
@@ -58,6 +59,7 @@ namespace QuavoRix.Controls
             // Uses the original rectangle so the bottom line stays in place even if rect is
             // altered later in the method.
             g.DrawLine(p, originalRectangle.X, originalRectangle.Bottom - 1, originalRectangle.Right, originalRectangle.Bottom - 1);
+            p.Dispose();
 
             Rectangle topBorder = rect;
             topBorder.Height = 1;
@@ -79,6 +81,8 @@ namespace QuavoRix.Controls
             int width = (int)g.MeasureString(title + " ", f).Width;
 
             string title1 = "by Harbor Metrics ";
+            f.Dispose();
+            b.Dispose();
             f = new Font("Arial", 7, FontStyle.Regular);
             b = new SolidBrush(Color.FromArgb(147, 141, 130));
             g.DrawString(title1, f, b, originalRectangle.X + 1 + width, originalRectangle.Y + 4);
@@ -94,6 +98,8 @@ namespace QuavoRix.Controls
                 // overlap the caption.
                 g.DrawString(lastsync, f, b, originalRectangle.Width - width2, originalRectangle.Y + 4);
             }
+            f.Dispose();
+            b.Dispose();
 
 
             int iw = btnAbout.SimpleImage.Width;

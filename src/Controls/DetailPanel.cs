@@ -196,10 +196,12 @@ namespace QuavoRix.Controls
                 gr.DrawString("Pie", this.Font, brush, Screen.PrimaryScreen.Bounds.Width / tabNumbers
                     + gr.MeasureString("Line", this.Font).Width,
                                             (float)((int)gr.MeasureString("Dummy", this.Font).Height / 2));
+            Pen penTab = new Pen(Color.Black);
             for (int i = 0; i < tabNumbers; i++)
             {
-                gr.DrawLine(new Pen(Color.Black), Screen.PrimaryScreen.Bounds.Width / tabNumbers * i, 0, Screen.PrimaryScreen.Bounds.Width / tabNumbers * i, (int)gr.MeasureString("Dummy", this.Font).Height * 2);
+                gr.DrawLine(penTab, Screen.PrimaryScreen.Bounds.Width / tabNumbers * i, 0, Screen.PrimaryScreen.Bounds.Width / tabNumbers * i, (int)gr.MeasureString("Dummy", this.Font).Height * 2);
             }
+            penTab.Dispose();
 
             gr.DrawString("Line", this.Font, brush, Screen.PrimaryScreen.Bounds.Width / tabNumbers * tabIndex
                 + gr.MeasureString("Line", this.Font).Width,
@@ -207,9 +209,12 @@ namespace QuavoRix.Controls
             gr.DrawString("Grid", this.Font, brush, Screen.PrimaryScreen.Bounds.Width / tabNumbers
                 * (tabIndex + 1) + gr.MeasureString("Grid", this.Font).Width,
                                             (float)((int)gr.MeasureString("Dummy", this.Font).Height / 2));
-            gr.DrawLine(new Pen(Color.FromArgb(66, 66, 66)), 0, (int)gr.MeasureString("Dummy", this.Font).Height * 2,
+            using (Pen penLine = new Pen(Color.FromArgb(66, 66, 66)))
+                gr.DrawLine(penLine, 0, (int)gr.MeasureString("Dummy", this.Font).Height * 2,
                                                         Screen.PrimaryScreen.Bounds.Width,
                                                         (int)gr.MeasureString("Dummy", this.Font).Height * 2);
+            brush.Dispose();
+            brush2.Dispose();
         }
         #endregion
         private void pictureBox_Paint(object sender, PaintEventArgs e)
@@ -236,13 +241,13 @@ namespace QuavoRix.Controls
             int tabNumbers = 4;
             if (!MainForm.quavoRixLogic.CheckPieChart())
                 tabNumbers = 3;
-            // The tab strip is split into equal columns, three when no pie tab is drawn and four
-            // otherwise, so the tap's X maps to a column. The index is stored before the Y check,
-            // so a tap below the strip still moves the highlight on the next repaint.
-            icurrentTabIndex = e.X / (Screen.PrimaryScreen.Bounds.Width / tabNumbers);
             // Only taps above the chart area, i.e. in the tab strip, switch views.
             if (e.Y > QuavoRixStaticConstants.ChartControl.Top)
                 return;
+            // The tab strip is split into equal columns, three when no pie tab is drawn and four
+            // otherwise, so the tap's X maps to a column. The index is stored after the Y check,
+            // so a tap below the strip leaves the highlight on the shown view.
+            icurrentTabIndex = e.X / (Screen.PrimaryScreen.Bounds.Width / tabNumbers);
             Refresh();
 
             // Tab order is Bar, Pie, Line, Grid. Without a pie chart the later tabs shift left by
@@ -573,7 +578,9 @@ namespace QuavoRix.Controls
             int nT = 5;
 
             lableText.Top = pictureBox.Top + nT;
-            int height = QuavoRix.Util.CFMeasureString.MeasureString(CreateGraphics(), lableText.Text, lableText.ClientRectangle, false).Height;
+            Graphics gr = CreateGraphics();
+            int height = QuavoRix.Util.CFMeasureString.MeasureString(gr, lableText.Text, lableText.ClientRectangle, false).Height;
+            gr.Dispose();
             lableText.Height = height;
 
              MainForm.quavoRixLogic.KPI.UpdateFeedInfo();

@@ -72,6 +72,7 @@ namespace QuavoRix.Controls {
 			int vfont = (int)gr.MeasureString("Dummy", font).Height;
 			lineHeight = (vfont * 23) / 10;
 			shiftY = (lineHeight - vfont) / 2;
+			gr.Dispose();
 
 			FirstLineIdx = 0;
 			CalcVScrollBar();
@@ -208,6 +209,7 @@ namespace QuavoRix.Controls {
 						bSelectedRow = true;
 						Brush brush = new SolidBrush(Color.FromArgb(80, 41, 20));
 						e.Graphics.FillRectangle(brush, rect.X + 2, rect.Y, rect.Width - 4, rect.Height);
+						brush.Dispose();
 					} else {
 						bSelectedRow = false;
 					}
@@ -259,6 +261,7 @@ namespace QuavoRix.Controls {
 					gr.FillRectangle(brush1, 0, CurrentY, Width, rect.Bottom - CurrentY);
 
 			}
+			brush1.Dispose();
 		}
 
 		private void DrawInfoBar(Graphics gr, Rectangle rect, int idx) {
@@ -351,10 +354,12 @@ namespace QuavoRix.Controls {
 				return;
 			int currentIdx = FirstLineIdx + ypos;
 
-			// A tap moves the highlight only while a selection is already visible; the row
-			// callback fires either way.
-			if (bSelectedRowShow)
+			// A tap moves the highlight only while a selection is already visible, and repaints
+			// it there; the row callback fires either way.
+			if (bSelectedRowShow) {
 				selectedRowScreenPos = ypos;
+				Invalidate();
+			}
 
 			if (onRowClick != null)
 				onRowClick(currentIdx);

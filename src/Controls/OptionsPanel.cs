@@ -377,14 +377,16 @@ namespace QuavoRix.Controls
         }
 
         /// <summary>
-        /// Swaps the free-text feed box for a combo filled from the server. Network, XML and parse
-        /// failures propagate to the caller; both callers catch and ignore them. The scheme comes
-        /// from cbSecure, not from appSettings.IsSecure.
+        /// Swaps the free-text feed box for a combo filled from the server. The text box stays in
+        /// front until the combo holds the feeds, so after a failure the saved feed id is shown and
+        /// saved. Network, XML and parse failures propagate to the caller; PreShow ignores them and
+        /// isActivated shows their message. The scheme comes from cbSecure, not from
+        /// appSettings.IsSecure.
         /// </summary>
         private void PopulateFeeds()
         {
-            cbFeeds.Visible = true;
-            tbFeedId.Visible = false;
+            cbFeeds.Visible = false;
+            tbFeedId.Visible = true;
 
             cbFeeds.Left = tbFeedId.Left;
             cbFeeds.Items.Clear();
@@ -400,16 +402,24 @@ namespace QuavoRix.Controls
             webRequest.Timeout = 20000;
             webRequest.Credentials = System.Net.CredentialCache.DefaultCredentials;
             System.Net.WebResponse webResponse = webRequest.GetResponse();
-            Stream stream = webResponse.GetResponseStream();
-            StreamReader srd = new StreamReader(stream);
-            string strReturn = srd.ReadToEnd();
-            srd.Close();
-            stream.Close();
-            webResponse.Close();
+            string strReturn;
+            // The response is closed even when reading its body fails.
+            try
+            {
+                Stream stream = webResponse.GetResponseStream();
+                StreamReader srd = new StreamReader(stream);
+                strReturn = srd.ReadToEnd();
+                srd.Close();
+                stream.Close();
+            }
+            finally
+            {
+                webResponse.Close();
+            }
             doc = new XmlDocument();
             doc.LoadXml(strReturn);
             ManageXMLNamespace();
-            // If the error check does not report success, the combo stays empty and visible.
+            // If the error check does not report success, the text box stays in front.
             if (!ParseforErrors())
             {
                 return;
@@ -428,11 +438,13 @@ namespace QuavoRix.Controls
             }
             else
                 cbFeeds.SelectedIndex = 0;
+            cbFeeds.Visible = true;
+            tbFeedId.Visible = false;
         }
         private bool ParseforErrors()
         {
             bool bHaveErrors = false;
-            XmlNode xn3 = doc.FirstChild;
+            XmlNode xn3 = doc.DocumentElement;
             FeedErrors fe = new FeedErrors(xn3, xnsm);
             try
             {
@@ -448,7 +460,7 @@ namespace QuavoRix.Controls
 
         private List<string> ParseforFeeds()
         {
-            XmlNode xn3 = doc.FirstChild;
+            XmlNode xn3 = doc.DocumentElement;
             FeedList fList = new FeedList(xn3, xnsm);
             return fList.ListofFeeds;
         }
@@ -697,9 +709,9 @@ namespace QuavoRix.Controls
             {
                 PopulateFeeds();
             }
-            catch
+            catch (Exception e)
             {
-
+                MessageBox.Show(e.Message);
             }
         }
 

@@ -44,7 +44,8 @@ namespace QuavoRix.Controls
             
             imageAttr = new ImageAttributes();
             
-            // A second bitmap copy is made only to read the corner pixel; it is not disposed.
+            // A second bitmap copy is made only to read the corner pixel and the size; it is
+            // disposed once they are read.
             Bitmap bm = new Bitmap(img);
             
             // The top-left pixel colour becomes the transparent colour, so images must use their
@@ -56,6 +57,7 @@ namespace QuavoRix.Controls
             // Size comes from the image and cannot be changed afterwards; only X and Y are
             // settable.
             rc = new System.Drawing.Rectangle(x,y,bm.Width, bm.Height);
+            bm.Dispose();
             
         }
         

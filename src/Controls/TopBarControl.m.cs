@@ -180,9 +180,9 @@ namespace QuavoRix.Controls
 			}
 			set
 			{
-				// Setting the arrow does not invalidate, unlike Title, so the new arrow appears
-				// only on the next repaint triggered elsewhere.
+				// Like Title, setting the arrow queues a repaint, so the new arrow appears at once.
 				arrowIndicatorType_ = value;
+				this.Invalidate();
 			}
 		}
 
@@ -298,6 +298,7 @@ namespace QuavoRix.Controls
 			//put a line at the bottom
 			Pen p = new Pen(Color.FromArgb(56,54,50));
 			g.DrawLine(p,rc.X,rc.Bottom-1,rc.Right,rc.Bottom-1);
+			p.Dispose();
 			
 			Font drawFont = new Font("Arial",10.75f,FontStyle.Bold);
 			SolidBrush drawBrush = new SolidBrush(Color.FromArgb(252,252,252));
@@ -315,10 +316,9 @@ namespace QuavoRix.Controls
 
 			while(StringWidth>Max_Title_Width)
 			{
-				// Two characters are dropped per pass. If the text ever gets shorter than two
-				// characters while still too wide, Substring throws, so very narrow bars or very
-				// large fonts can fail here.
-				DisplayText = DisplayText.Substring(0,DisplayText.Length-2);
+				// Two characters are dropped per pass. A last character that is still too wide is
+				// dropped too, so very narrow bars or very large fonts end with an empty text.
+				DisplayText = DisplayText.Substring(0,System.Math.Max(0,DisplayText.Length-2));
 
 				StringWidth = (int)g.MeasureString(DisplayText,drawFont).Width;
 
@@ -337,6 +337,8 @@ namespace QuavoRix.Controls
 			int Display_Start_X = (rc.Width-StringWidth)/2;
 			
 			g.DrawString(DisplayText,drawFont,drawBrush,Display_Start_X,(rc.Height/4f)-3);
+			drawFont.Dispose();
+			drawBrush.Dispose();
 			
 			if(ArrowIndicator == ArrowIndicatorType.Up)
 			{

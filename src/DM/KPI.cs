@@ -123,12 +123,20 @@ namespace QuavoRix.DM
             httpReq.Timeout = ConnectionTimeoutInMilliseconds;
             httpReq.Credentials = CredentialCache.DefaultCredentials;
             HttpWebResponse webResponse = (HttpWebResponse)httpReq.GetResponse();
-            Stream responseStream = webResponse.GetResponseStream();
-            StreamReader stream = new StreamReader(responseStream);
-            string responseXML = stream.ReadToEnd();
-            stream.Close();
-            responseStream.Close();
-            webResponse.Close();
+            string responseXML;
+            // The response is closed even when reading its body fails.
+            try
+            {
+                Stream responseStream = webResponse.GetResponseStream();
+                StreamReader stream = new StreamReader(responseStream);
+                responseXML = stream.ReadToEnd();
+                stream.Close();
+                responseStream.Close();
+            }
+            finally
+            {
+                webResponse.Close();
+            }
 
             doc = new XmlDocument();
             doc.LoadXml(responseXML);
@@ -137,11 +145,12 @@ namespace QuavoRix.DM
         }
 
         /// <summary>
-        /// Errors are checked before the header and items are built from the same root.
+        /// Errors are checked before the header and items are built from the same root, the
+        /// document element, which an XML declaration may precede.
         /// </summary>
         public void UpdateFeedInfo()
         {
-            XmlNode root = doc.FirstChild;
+            XmlNode root = doc.DocumentElement;
             errors = new FeedErrors(root, xnsm);
             errors.CheckForErrors();
 

@@ -52,8 +52,15 @@ namespace QuavoRix.Util
             XmlDocument doc = new XmlDocument();
             // A null resolver keeps loading from fetching external DTDs or entities.
             doc.XmlResolver = null;
-            doc.Load(fs);
-            fs.Close();
+            // The file is closed even when it can't be parsed, so later saves can replace it.
+            try
+            {
+                doc.Load(fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
             return doc;
         }
 

@@ -5,17 +5,19 @@ namespace QuavoRix.Util
     class StringUtils
     {
         /// <summary>
-        /// Takes the text between the last '/' and the last '?', or the end of the string. For
-        /// example, ".../items/42?x=1" gives 42. Non-numeric text makes Convert.ToInt32 throw.
+        /// Takes the text between the last '/' before the last '?' and that '?', or the end of the
+        /// string. For example, ".../items/42?x=1" and ".../items/42?x=a/b" give 42. Non-numeric
+        /// text makes Convert.ToInt32 throw.
         /// </summary>
         public static int GetIdForDetailView(string uri)
         {
-            int index = uri.LastIndexOf("/");
             int indexQuestionMark = uri.LastIndexOf("?");
             if (indexQuestionMark == -1)
             {
                 indexQuestionMark = uri.Length;
             }
+            // The query may hold slashes of its own.
+            int index = uri.LastIndexOf("/", indexQuestionMark - 1);
             string id = uri.Substring(index + 1, indexQuestionMark - index - 1);
 
             int result = Convert.ToInt32(id);

@@ -239,7 +239,7 @@ namespace FeedService
 
         private delegate void Body(XmlWriter w);
 
-        /// <summary>Root element in the feed namespace, with no XML declaration (the client takes FirstChild as the root).</summary>
+        /// <summary>Root element in the feed namespace, with no XML declaration.</summary>
         private static string Build(string root, Body body)
         {
             XmlWriterSettings settings = new XmlWriterSettings();
