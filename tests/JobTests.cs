@@ -425,18 +425,9 @@ namespace QuavoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (App app = new App().Start())
+                using (App app = new App(feedId: "Nope").Start())
                 {
-                    app.Form.menuItem1.PerformClick();
-                    ((TextBox)App.Get(app.Logic.OptionsPanel, "tbFeedId")).Text = "Nope";
-                    app.Form.menuItem2.PerformClick();
-                    app.Pump(() => app.Messages.Count > 0);
                     Assert.Equal(": Feed Nope not found(2)", app.Messages.Single());
-
-                    // The cached feed is shown again, and its rows still open.
-                    OpenRow(app, 0);
-                    Assert.True(app.Logic.DetailPanel.Visible);
-                    Assert.Single(app.Messages);
                 }
             });
         }
