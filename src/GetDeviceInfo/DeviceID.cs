@@ -81,10 +81,10 @@ namespace GetDeviceInfo
 
                 switch (err)
                 {
-                    case 50: // ERROR_NOT_SUPPORTED
+                    case ERROR_NOT_SUPPORTED:
                         throw new NotSupportedException("IOCTL_HAL_GET_DEVICEID is not supported on this device",
                             new Win32Exception(err));
-                    case 122: // ERROR_INSUFFICIENT_BUFFER
+                    case ERROR_INSUFFICIENT_BUFFER:
                         // size required is at location[0] of the buffer outputBuffer
                         blobInt = BitConverter.ToInt32(outputBuffer, 0);
                         //reinitilize the array
