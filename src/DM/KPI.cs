@@ -56,10 +56,8 @@ namespace QuavoRix.DM
         {
             xnsm = new XmlNamespaceManager(doc.NameTable);
             xnsm.AddNamespace("quavorix", "");
-            XmlAttribute attr;
-            foreach (XmlAttribute attr_loopVariable in doc.SelectSingleNode("/*").Attributes)
+            foreach (XmlAttribute attr in doc.SelectSingleNode("/*").Attributes)
             {
-                attr = attr_loopVariable;
                 if (attr.LocalName == "xmlns")
                 {
                     xnsm.AddNamespace("quavorix", attr.Value);
