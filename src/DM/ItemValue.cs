@@ -11,8 +11,8 @@ namespace QuavoRix.DM
         private string valueActual;
         private ValueFormat valueFormat;
 
-        private string valuePrevious;
-        private ValueFormat valuePreviousFormat;
+        private string valueTarget;
+        private ValueFormat valueTargetFormat;
 
         private string valueChange;
         private ValueFormat valueChangeFormat;
@@ -29,11 +29,9 @@ namespace QuavoRix.DM
             string vf = XmlUtils.GetNodeStringValue(root, "valueFormat", xnsm);
             valueFormat = String2ValueFormat(vf);
 
-            // The target value is stored in the field named for the previous value; SValueTarget
-            // reads it back.
-            valuePrevious = XmlUtils.GetNodeStringValue(root, "valueTarget", xnsm);
-            string vpf = XmlUtils.GetNodeStringValue(root, "valueTargetFormat", xnsm);
-            valuePreviousFormat = String2ValueFormat(vpf);
+            valueTarget = XmlUtils.GetNodeStringValue(root, "valueTarget", xnsm);
+            string vtf = XmlUtils.GetNodeStringValue(root, "valueTargetFormat", xnsm);
+            valueTargetFormat = String2ValueFormat(vtf);
 
             valueChange = XmlUtils.GetNodeStringValue(root, "valueChange", xnsm);
             string vcf = XmlUtils.GetNodeStringValue(root, "valueChangeFormat", xnsm);
@@ -80,7 +78,7 @@ namespace QuavoRix.DM
         {
             get
             {
-                return GetStringValueWithFormat(valuePrevious, valuePreviousFormat);
+                return GetStringValueWithFormat(valueTarget, valueTargetFormat);
             }
         }
 
@@ -105,8 +103,7 @@ namespace QuavoRix.DM
             get
             {
                 // Month and day only, such as 03/07, for chart axis labels.
-                string returnValue = String.Format("{0:MM}/{0:dd}", valueDate);
-                return returnValue;
+                return String.Format("{0:MM}/{0:dd}", valueDate);
             }
         }
 
