@@ -996,16 +996,17 @@ namespace QuavoRix.BL
                 ItemValue pv = currentFeedItem.ItemValues.GetPrevious();
                 DetailPanel.DescriptionText = currentFeedItem.ItemDescription;
 
-                float fRange = 0.0F;
-                // Passed to GetChartInfoWithRange as the count to start from. The helper returns
-                // the actual count, offset and value range through the ref arguments.
-                int iCountFrom = 6;
-                int iCount = 0;
-                int iOffset = 0;
+                float fScaleStep = 0.0F;
+                // Passed to GetChartInfoWithRange as the number of grid lines. The helper returns
+                // the lines above and below zero and the value of one step through the ref
+                // arguments.
+                int iNumberOfLines = 6;
+                int iLinesP = 0;
+                int iLinesN = 0;
                 QuavoRix.Chart.ChartInfoItems ChartDetail = new QuavoRix.Chart.ChartInfoItems();
-                QuavoRix.Chart.ChartHelper.GetChartInfoWithRange(currentFeedItem, iCountFrom, ref ChartDetail, ref fRange, ref iCount, ref iOffset);
+                QuavoRix.Chart.ChartHelper.GetChartInfoWithRange(currentFeedItem, iNumberOfLines, ref ChartDetail, ref fScaleStep, ref iLinesP, ref iLinesN);
                 Size ChartSize = DetailPanel.GetImageSize();
-                chartGraphics = new QuavoRix.Chart.ChartGraphics(ChartDetail, ChartSize.Width, ChartSize.Height, iCount, iOffset, fRange);
+                chartGraphics = new QuavoRix.Chart.ChartGraphics(ChartDetail, ChartSize.Width, ChartSize.Height, iLinesP, iLinesN, fScaleStep);
 
                 Image ImgBar = chartGraphics.GetImage(QuavoRix.Chart.ChartGraphics.ChartTypes.Bar);
 

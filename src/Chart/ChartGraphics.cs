@@ -43,10 +43,10 @@ namespace QuavoRix.Chart
         }
 
         /// <summary>
-        /// Despite the name, this is the value of one grid step: labels advance by it, and the axis
-        /// spans it times the total number of lines.
+        /// The value of one grid step: labels advance by it, and the axis spans it times the total
+        /// number of lines.
         /// </summary>
-        float minYValue_;
+        float scaleStep_;
         int numberOfHLinesP_;
         int numberOfHLinesN_;
 
@@ -54,7 +54,7 @@ namespace QuavoRix.Chart
         /// numberOfHLinesP and numberOfHLinesN count grid steps above and below zero. At least one
         /// must be nonzero and the item list nonempty, or Render divides by zero.
         /// </summary>
-        public ChartGraphics(ChartInfoItems chartInfoItems, int width, int height, int numberOfHLinesP, int numberOfHLinesN, float minYValue)
+        public ChartGraphics(ChartInfoItems chartInfoItems, int width, int height, int numberOfHLinesP, int numberOfHLinesN, float scaleStep)
         {
             width_ = width;
             height_ = height;
@@ -63,7 +63,7 @@ namespace QuavoRix.Chart
             {
                 YValues.Add(chartInfoItems_.GetChartInfoItem(i).YValue);
             }
-            minYValue_ = minYValue;
+            scaleStep_ = scaleStep;
             numberOfHLinesP_ = numberOfHLinesP;
             numberOfHLinesN_ = numberOfHLinesN;
         }
@@ -223,7 +223,7 @@ namespace QuavoRix.Chart
             // if we have subdivisions on the Y, work on those
             if (numberOfHLinesP_ > 0)
             {
-                // Labels run from 0 at the zero line upward, one minYValue_ step each, including
+                // Labels run from 0 at the zero line upward, one scaleStep_ each, including
                 // the top edge.
                 for (int i = 0; i <= numberOfHLinesP_; i++)
                 {
@@ -275,7 +275,7 @@ namespace QuavoRix.Chart
                         if (ChartType != ChartTypes.Pie)
                             gr.DrawString(sScale, fontAxisText, brushAxisText, p1_.X - 2 - textWidth, p1_.Y + 8);
                     }
-                    fCurrentValue += minYValue_;
+                    fCurrentValue += scaleStep_;
 
                 }
             }
@@ -335,7 +335,7 @@ namespace QuavoRix.Chart
 
                     }
 
-                    fCurrentValue -= minYValue_;
+                    fCurrentValue -= scaleStep_;
 
                 }
             }
@@ -371,11 +371,11 @@ namespace QuavoRix.Chart
 
             int Offsetx = (((p3.X - p4.X) / n) - barwidth) / 2;
 
-            // Another way of calculating MinYValue
-            float MinYValue = minYValue_ * (numberOfHLinesP_ + numberOfHLinesN_);
+            // The value range the frame spans, all steps together
+            float ScaleRange = scaleStep_ * (numberOfHLinesP_ + numberOfHLinesN_);
 
             // Number of pixels across per value of the Y-axis
-            float PixelsForYValue = (float)(p4.Y - p1.Y) / MinYValue;
+            float PixelsForYValue = (float)(p4.Y - p1.Y) / ScaleRange;
 
             BarHeights.Clear();
 
@@ -474,7 +474,7 @@ namespace QuavoRix.Chart
         public float CalcScaleFactor()
         {
             // Full span of the larger side, in value units.
-            float fDummy = minYValue_ * Math.Max(numberOfHLinesP_, numberOfHLinesN_);
+            float fDummy = scaleStep_ * Math.Max(numberOfHLinesP_, numberOfHLinesN_);
             float fresult = 1;
             float fDelta = 0.0001f;
 

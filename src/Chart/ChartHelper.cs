@@ -83,7 +83,7 @@ namespace QuavoRix.Chart
             return fResult;
         }
 
-        public static void GetChartInfoWithRange(FeedItem fi, int numberOfLines, ref ChartInfoItems infoItems, ref float minYValue, ref int nLinesP, ref int nLinesN)
+        public static void GetChartInfoWithRange(FeedItem fi, int numberOfLines, ref ChartInfoItems infoItems, ref float scaleStep, ref int nLinesP, ref int nLinesN)
         {
             // Items are added from the last index down to the first, so infoItems gets them in
             // reverse order.
@@ -94,10 +94,10 @@ namespace QuavoRix.Chart
                 infoItems.AddChartInfoItem(new ChartInfoItem(ivTmp.DateForChart, ivTmp.Value));
             }
 
-            GetChartInfoWithRange(numberOfLines, ref infoItems, ref minYValue, ref nLinesP, ref nLinesN);
+            GetChartInfoWithRange(numberOfLines, ref infoItems, ref scaleStep, ref nLinesP, ref nLinesN);
         }
                                             
-        public static void GetChartInfoWithRange(int numberOfLines, ref ChartInfoItems infoItems, ref float minYValue, ref int nLinesP, ref int nLinesN)
+        public static void GetChartInfoWithRange(int numberOfLines, ref ChartInfoItems infoItems, ref float scaleStep, ref int nLinesP, ref int nLinesN)
         {
             // The max and min start at 0, so the span always includes zero even when all values
             // share one sign.
@@ -130,7 +130,7 @@ namespace QuavoRix.Chart
             }
 
             // Round the scale step up to a multiple of 5
-            float maxScaleValue = GetSpecialRoundValue(fMaxYValue - fMinYValue, numberOfLines, 5);
+            float fScaleStep = GetSpecialRoundValue(fMaxYValue - fMinYValue, numberOfLines, 5);
             // When every value is on one side of zero, all lines go to that side; an empty list
             // gets them above zero too, with a step of 0.
             if (nNegativeValue == 0)
@@ -149,7 +149,7 @@ namespace QuavoRix.Chart
                 // The side with the larger magnitude gets floor(extent / step) lines, capped at
                 // numberOfLines, and the other side gets the rest. For example, max 70, min -30
                 // and 5 lines give a step of 20, so 3 lines go positive and 2 go negative.
-                fTmp = fMaxYValue / maxScaleValue;
+                fTmp = fMaxYValue / fScaleStep;
                 fTmp = (float)Math.Floor(fTmp);
                 nLinesP = (int)fTmp;
                 if (nLinesP > numberOfLines)
@@ -161,7 +161,7 @@ namespace QuavoRix.Chart
             else
             {
                 float fTmp;
-                fTmp = Math.Abs(fMinYValue) / maxScaleValue;
+                fTmp = Math.Abs(fMinYValue) / fScaleStep;
                 fTmp = (float)Math.Floor(fTmp);
                 nLinesN = (int)fTmp;
                 if (nLinesN > numberOfLines)
@@ -171,8 +171,7 @@ namespace QuavoRix.Chart
                 nLinesP = numberOfLines - nLinesN;
             }
 
-            // minYValue receives the step size, not the minimum value.
-            minYValue = maxScaleValue;
+            scaleStep = fScaleStep;
         }
     }
 }
