@@ -139,7 +139,7 @@ namespace QuavoRix.Chart
          The centre of the bar chart is at the centre of rect.*/
         private void Render(ref Graphics gr, Rectangle rect, ChartTypes ChartType)
         {
-            Point[] LinteP = new Point[chartInfoItems_.Count];
+            Point[] LinePoints = new Point[chartInfoItems_.Count];
 
             int barwidth = 0;
             //Define the font faces and brushes that are needed.
@@ -398,7 +398,7 @@ namespace QuavoRix.Chart
                     GraphicsUtil.drawBarGradient(gr, barRect, Color.FromArgb(47, 66, 42), Color.FromArgb(116, 155, 108));
 
                 // Line chart points are each bar's top-left corner, not its centre.
-                LinteP[i] = new Point(x + Offsetx, p1_.Y - barHeight);
+                LinePoints[i] = new Point(x + Offsetx, p1_.Y - barHeight);
             }
             int topTextHeight = 0;
             if (ChartType == ChartTypes.Pie)
@@ -428,14 +428,14 @@ namespace QuavoRix.Chart
                 Brush brushPoint = new SolidBrush(Color.FromArgb(116, 155, 108));
                 Brush brushPointCentre = new SolidBrush(Color.Black);
                 //Draw the line itself; GDI+ here refuses a line of one point, which the device drew as nothing
-                if (LinteP.Length > 1)
-                    gr.DrawLines(penLine, LinteP);
+                if (LinePoints.Length > 1)
+                    gr.DrawLines(penLine, LinePoints);
 
                 //Plot the individual points with ellipses, each a black centre on a green dot
-                for (int i = 0; i < LinteP.Length; i++)
+                for (int i = 0; i < LinePoints.Length; i++)
                 {
-                    gr.FillEllipse(brushPoint, LinteP[i].X - 4, LinteP[i].Y - 4, 8, 8);
-                    gr.FillEllipse(brushPointCentre, LinteP[i].X - 2, LinteP[i].Y - 3, 6, 6);
+                    gr.FillEllipse(brushPoint, LinePoints[i].X - 4, LinePoints[i].Y - 4, 8, 8);
+                    gr.FillEllipse(brushPointCentre, LinePoints[i].X - 2, LinePoints[i].Y - 3, 6, 6);
                 }
                 penLine.Dispose();
                 brushPoint.Dispose();
@@ -474,31 +474,31 @@ namespace QuavoRix.Chart
         public float CalcScaleFactor()
         {
             // Full span of the larger side, in value units.
-            float fDummy = scaleStep_ * Math.Max(numberOfHLinesP_, numberOfHLinesN_);
+            float fSpan = scaleStep_ * Math.Max(numberOfHLinesP_, numberOfHLinesN_);
             float fresult = 1;
             float fDelta = 0.0001f;
 
             // A zero step gives factor 0, which later yields no scale text.
-            if (fDummy == 0)
+            if (fSpan == 0)
                 return 0;
 
             // Divide down until the span is at most about 10: 10000 reaches 1 after four steps,
             // giving factor 0.0001.
-            if (fDummy > 10 - fDelta)
+            if (fSpan > 10 - fDelta)
             {
-                while (fDummy > 10 - fDelta)
+                while (fSpan > 10 - fDelta)
                 {
                     fresult *= 0.1f;
-                    fDummy /= 10;
+                    fSpan /= 10;
                 }
             }
-            else if (fDummy < 1 + fDelta)
+            else if (fSpan < 1 + fDelta)
             {
                 // Small spans are multiplied up past about 1: 0.5 becomes 5, giving factor 10.
-                while (fDummy < 1 + fDelta)
+                while (fSpan < 1 + fDelta)
                 {
                     fresult *= 10;
-                    fDummy *= 10;
+                    fSpan *= 10;
                 }
             }
             return fresult;
