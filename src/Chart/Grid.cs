@@ -21,12 +21,12 @@ namespace QuavoRix.Chart
         private int CurrentIdx;
        
 
-        private float hfront;
+        private float columnWidth;
 
         private List<string> Dates = new List<string>();
         private List<string> ActualValues = new List<string>();
         private List<string> Variance = new List<string>();
-        private List<string> Previous = new List<string>();
+        private List<string> Target = new List<string>();
         private List<QuavoRix.DM.ItemValue.ValueIndicatorType> Indicator = new List<QuavoRix.DM.ItemValue.ValueIndicatorType>();
         private List<Rectangle> RowRectangles = new List<Rectangle>();
         /// <summary>
@@ -72,7 +72,7 @@ namespace QuavoRix.Chart
             Dates.Clear();
             ActualValues.Clear();
             Variance.Clear();
-            Previous.Clear();
+            Target.Clear();
             Indicator.Clear();
           
 
@@ -80,7 +80,7 @@ namespace QuavoRix.Chart
             Dates.Add("Date");
             ActualValues.Add("Actual");
             Variance.Add("Variance");
-            Previous.Add("Target");
+            Target.Add("Target");
             
             // The header row gets Unknown so it falls through to the white brush when drawn.
             Indicator.Add(ItemValue.ValueIndicatorType.Unknown);
@@ -91,7 +91,7 @@ namespace QuavoRix.Chart
                 Indicator.Add(QuavoRix.DM.KPI.feedItems.GetFeedItemById(QuavoRixStaticConstants.iCurrentIndex).ItemValues.GetItemValueById(i).ValueIndicator);  
                 Dates.Add(QuavoRix.DM.KPI.feedItems.GetFeedItemById(QuavoRixStaticConstants.iCurrentIndex).ItemValues.GetItemValueById(i).ValueDate.ToShortDateString());
                 ActualValues.Add(QuavoRix.DM.KPI.feedItems.GetFeedItemById(QuavoRixStaticConstants.iCurrentIndex).ItemValues.GetItemValueById(i).SValueActual);
-                Previous.Add(QuavoRix.DM.KPI.feedItems.GetFeedItemById(QuavoRixStaticConstants.iCurrentIndex).ItemValues.GetItemValueById(i).SValueTarget);
+                Target.Add(QuavoRix.DM.KPI.feedItems.GetFeedItemById(QuavoRixStaticConstants.iCurrentIndex).ItemValues.GetItemValueById(i).SValueTarget);
                 Variance.Add(QuavoRix.DM.KPI.feedItems.GetFeedItemById(QuavoRixStaticConstants.iCurrentIndex).ItemValues.GetItemValueById(i).SValueChange);
 
             }
@@ -107,7 +107,7 @@ namespace QuavoRix.Chart
 
             Font Fnt_HeaderFont = new Font(FontFamily.GenericSansSerif, 6, FontStyle.Bold);
 
-            Brush brushWhite = new SolidBrush(Color.White);
+            Brush brushVariance = new SolidBrush(Color.White);
 
             Brush Brush_HeaderColor = new SolidBrush(Color.White);
 
@@ -161,7 +161,7 @@ namespace QuavoRix.Chart
                         // Computed only on the header pass and reused for every data row, so it is
                         // the column width: screen width minus a 10-pixel margin and the scroll
                         // bar, in quarters. With 240 wide and a 13-pixel bar this is 54.25.
-                        hfront=(Screen.PrimaryScreen.Bounds.Width-10-Scroll_Bar_Width)/4;
+                        columnWidth=(Screen.PrimaryScreen.Bounds.Width-10-Scroll_Bar_Width)/4;
                     }
                     else
                     {
@@ -171,19 +171,19 @@ namespace QuavoRix.Chart
 
                     if (Indicator[i] == QuavoRix.DM.ItemValue.ValueIndicatorType.GreenFront)
                     {
-                        brushWhite = brushgreen;
+                        brushVariance = brushgreen;
                     }
                     else if (Indicator[i] == QuavoRix.DM.ItemValue.ValueIndicatorType.RedFront)
                     {
-                        brushWhite = brushRed;
+                        brushVariance = brushRed;
                     }
                     else if (Indicator[i] == QuavoRix.DM.ItemValue.ValueIndicatorType.YellowFont)
                     {
-                        brushWhite = brushyellow;
+                        brushVariance = brushyellow;
                     }
                     else
                     {
-                        brushWhite = new SolidBrush(Color.White);
+                        brushVariance = new SolidBrush(Color.White);
                     }
 
                     // Odd rows get a darker band, giving alternating shading below the header.
@@ -199,9 +199,9 @@ namespace QuavoRix.Chart
                     if (i == 0)
                     {
                         graphics.DrawString(Dates[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), (float)RowRectangles[i].X, (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(ActualValues[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(hfront * 1) + (RowRectangles[i].Width/4-(int)(graphics.MeasureString(ActualValues[i],Fnt_NormalFont).Width*1.5)),(float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(Previous[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(hfront * 2) + (int)(graphics.MeasureString(Previous[i], Fnt_NormalFont).Width/1.5), (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(Variance[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(hfront * 3) + (int)(graphics.MeasureString(Variance[i], Fnt_NormalFont).Width/1.5), (float)(RowRectangles[i].Y + 2));
+                        graphics.DrawString(ActualValues[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 1) + (RowRectangles[i].Width/4-(int)(graphics.MeasureString(ActualValues[i],Fnt_NormalFont).Width*1.5)),(float)(RowRectangles[i].Y + 2));
+                        graphics.DrawString(Target[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 2) + (int)(graphics.MeasureString(Target[i], Fnt_NormalFont).Width/1.5), (float)(RowRectangles[i].Y + 2));
+                        graphics.DrawString(Variance[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 3) + (int)(graphics.MeasureString(Variance[i], Fnt_NormalFont).Width/1.5), (float)(RowRectangles[i].Y + 2));
                      
 
                     }
@@ -209,7 +209,7 @@ namespace QuavoRix.Chart
                     {
                         // The target column is shifted by the column width minus the width of a
                         // sample date string, plus 5.
-                        int variance = RowRectangles[i].X + 5 + (int)hfront - (int)graphics.MeasureString(" 22/22/22 ",Fnt_NormalFont).Width;
+                        int targetShift = RowRectangles[i].X + 5 + (int)columnWidth - (int)graphics.MeasureString(" 22/22/22 ",Fnt_NormalFont).Width;
                         // Actual values with a decimal point after the first character and no
                         // percent sign lose their last three characters, meant to drop a decimal
                         // part such as ".00"; shorter strings would throw here.
@@ -221,9 +221,9 @@ namespace QuavoRix.Chart
                             ActualValues[i] = ActualValues[i].Substring(0, ActualValues[i].Length-3);
                         }
                         graphics.DrawString(Dates[i], Fnt_NormalFont, Brush_HeaderColor, (float)RowRectangles[i].X, (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(ActualValues[i], Fnt_HeaderFont, Brush_HeaderColor, RowRectangles[i].X + hfront * 2 - (int)graphics.MeasureString(ActualValues[i], Fnt_HeaderFont).Width, (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(Previous[i], Fnt_HeaderFont, Brush_HeaderColor, RowRectangles[i].X + hfront*3-(int)graphics.MeasureString(Previous[i], Fnt_HeaderFont).Width + variance, (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(Variance[i], Fnt_NormalFont, brushWhite, RowRectangles[i].X + hfront * 4 - (int)graphics.MeasureString((Variance[i]), Fnt_NormalFont).Width / 2, (float)(RowRectangles[i].Y + 2));
+                        graphics.DrawString(ActualValues[i], Fnt_HeaderFont, Brush_HeaderColor, RowRectangles[i].X + columnWidth * 2 - (int)graphics.MeasureString(ActualValues[i], Fnt_HeaderFont).Width, (float)(RowRectangles[i].Y + 2));
+                        graphics.DrawString(Target[i], Fnt_HeaderFont, Brush_HeaderColor, RowRectangles[i].X + columnWidth*3-(int)graphics.MeasureString(Target[i], Fnt_HeaderFont).Width + targetShift, (float)(RowRectangles[i].Y + 2));
+                        graphics.DrawString(Variance[i], Fnt_NormalFont, brushVariance, RowRectangles[i].X + columnWidth * 4 - (int)graphics.MeasureString((Variance[i]), Fnt_NormalFont).Width / 2, (float)(RowRectangles[i].Y + 2));
                     }
                     
                     
@@ -246,7 +246,7 @@ namespace QuavoRix.Chart
                     }
                     else
                     {
-                        graphics.DrawLine(Pen_GridColor, RowRectangles[0].X + (int)(hfront*j)+5, RowRectangles[1].Top, RowRectangles[0].X + (int)(hfront*j)+5, RowRectangles[RowRectangles.Count - 1].Bottom-1);
+                        graphics.DrawLine(Pen_GridColor, RowRectangles[0].X + (int)(columnWidth*j)+5, RowRectangles[1].Top, RowRectangles[0].X + (int)(columnWidth*j)+5, RowRectangles[RowRectangles.Count - 1].Bottom-1);
                             
 
                     }
@@ -261,7 +261,7 @@ namespace QuavoRix.Chart
             ActualValues.Clear();
             Variance.Clear();
             Indicator.Clear();
-            Previous.Clear();
+            Target.Clear();
             RowRectangles.Clear();
             IsPainted = true;
         }
