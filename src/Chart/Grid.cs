@@ -189,7 +189,7 @@ namespace QuavoRix.Chart
                     // Odd rows get a darker band, giving alternating shading below the header.
                     if (i % 2 == 1)
                     {
-                        graphics.FillRectangle((Brush) new SolidBrush(Color.FromArgb(47, 43, 42)), new Rectangle(0,RowRectangles[i].Y,Screen.PrimaryScreen.Bounds.Width,RowRectangles[i].Height));
+                        graphics.FillRectangle(new SolidBrush(Color.FromArgb(47, 43, 42)), new Rectangle(0,RowRectangles[i].Y,Screen.PrimaryScreen.Bounds.Width,RowRectangles[i].Height));
                     }
                   
                     graphics.DrawLine(Pen_GridColor,0,RowRectangles[i].Bottom-1,Screen.PrimaryScreen.Bounds.Width+50,RowRectangles[i].Bottom-1);
@@ -198,10 +198,10 @@ namespace QuavoRix.Chart
 
                     if (i == 0)
                     {
-                        graphics.DrawString(Dates[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), (float)RowRectangles[i].X, (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(ActualValues[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 1) + (RowRectangles[i].Width/4-(int)(graphics.MeasureString(ActualValues[i],Fnt_NormalFont).Width*1.5)),(float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(Target[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 2) + (int)(graphics.MeasureString(Target[i], Fnt_NormalFont).Width/1.5), (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(Variance[i], Fnt_NormalFont, (Brush)new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 3) + (int)(graphics.MeasureString(Variance[i], Fnt_NormalFont).Width/1.5), (float)(RowRectangles[i].Y + 2));
+                        graphics.DrawString(Dates[i], Fnt_NormalFont, new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X, RowRectangles[i].Y + 2);
+                        graphics.DrawString(ActualValues[i], Fnt_NormalFont, new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 1) + (RowRectangles[i].Width/4-(int)(graphics.MeasureString(ActualValues[i],Fnt_NormalFont).Width*1.5)),RowRectangles[i].Y + 2);
+                        graphics.DrawString(Target[i], Fnt_NormalFont, new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 2) + (int)(graphics.MeasureString(Target[i], Fnt_NormalFont).Width/1.5), RowRectangles[i].Y + 2);
+                        graphics.DrawString(Variance[i], Fnt_NormalFont, new SolidBrush(Color.FromArgb(187, 95, 49)), RowRectangles[i].X + (int)(columnWidth * 3) + (int)(graphics.MeasureString(Variance[i], Fnt_NormalFont).Width/1.5), RowRectangles[i].Y + 2);
                      
 
                     }
@@ -220,10 +220,10 @@ namespace QuavoRix.Chart
                         {
                             ActualValues[i] = ActualValues[i].Substring(0, ActualValues[i].Length-3);
                         }
-                        graphics.DrawString(Dates[i], Fnt_NormalFont, Brush_HeaderColor, (float)RowRectangles[i].X, (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(ActualValues[i], Fnt_HeaderFont, Brush_HeaderColor, RowRectangles[i].X + columnWidth * 2 - (int)graphics.MeasureString(ActualValues[i], Fnt_HeaderFont).Width, (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(Target[i], Fnt_HeaderFont, Brush_HeaderColor, RowRectangles[i].X + columnWidth*3-(int)graphics.MeasureString(Target[i], Fnt_HeaderFont).Width + targetShift, (float)(RowRectangles[i].Y + 2));
-                        graphics.DrawString(Variance[i], Fnt_NormalFont, brushVariance, RowRectangles[i].X + columnWidth * 4 - (int)graphics.MeasureString((Variance[i]), Fnt_NormalFont).Width / 2, (float)(RowRectangles[i].Y + 2));
+                        graphics.DrawString(Dates[i], Fnt_NormalFont, Brush_HeaderColor, RowRectangles[i].X, RowRectangles[i].Y + 2);
+                        graphics.DrawString(ActualValues[i], Fnt_HeaderFont, Brush_HeaderColor, RowRectangles[i].X + columnWidth * 2 - (int)graphics.MeasureString(ActualValues[i], Fnt_HeaderFont).Width, RowRectangles[i].Y + 2);
+                        graphics.DrawString(Target[i], Fnt_HeaderFont, Brush_HeaderColor, RowRectangles[i].X + columnWidth*3-(int)graphics.MeasureString(Target[i], Fnt_HeaderFont).Width + targetShift, RowRectangles[i].Y + 2);
+                        graphics.DrawString(Variance[i], Fnt_NormalFont, brushVariance, RowRectangles[i].X + columnWidth * 4 - (int)graphics.MeasureString(Variance[i], Fnt_NormalFont).Width / 2, RowRectangles[i].Y + 2);
                     }
                     
                     
