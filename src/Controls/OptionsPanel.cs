@@ -443,25 +443,25 @@ namespace QuavoRix.Controls
         }
         private bool ParseforErrors()
         {
-            bool bHaveErrors = false;
-            XmlNode xn3 = doc.DocumentElement;
-            FeedErrors fe = new FeedErrors(xn3, xnsm);
+            bool bNoErrors = false;
+            XmlNode root = doc.DocumentElement;
+            FeedErrors fe = new FeedErrors(root, xnsm);
             try
             {
-                bHaveErrors = fe.CheckForErrors();
+                bNoErrors = fe.CheckForErrors();
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
-                return bHaveErrors;
+                return bNoErrors;
             }
-            return bHaveErrors;
+            return bNoErrors;
         }
 
         private List<string> ParseforFeeds()
         {
-            XmlNode xn3 = doc.DocumentElement;
-            FeedList fList = new FeedList(xn3, xnsm);
+            XmlNode root = doc.DocumentElement;
+            FeedList fList = new FeedList(root, xnsm);
             return fList.ListofFeeds;
         }
 
