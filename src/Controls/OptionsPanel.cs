@@ -357,14 +357,13 @@ namespace QuavoRix.Controls
         }
 
         /// <summary>
-        /// Reads the combo's current SelectedIndex rather than the argument. The result is the
-        /// inverse of setCbRefreshTime for the five listed steps: index 3 gives 240 and index 4
+        /// The inverse of setCbRefreshTime for the five listed steps: index 3 gives 240 and index 4
         /// gives 1440. Any other index, including -1 for no selection, gives 0.
         /// </summary>
         private int getRefreshRateFromCb(int selectedIndex)
         {
             int i = 0;
-            switch(cbRefreshTime.SelectedIndex)
+            switch(selectedIndex)
             {
                 case 0: i = 0; break;
                 case 1: i = 15; break;
@@ -505,8 +504,7 @@ namespace QuavoRix.Controls
         private string GenerateURL()
         {
 
-            string s = "/M/Service.svc/GetMyFeeds?MobileID=" + LoadRegistryGuid();
-            return s;
+            return "/M/Service.svc/GetMyFeeds?MobileID=" + LoadRegistryGuid();
         }
 
         /// <summary>
