@@ -109,8 +109,8 @@ namespace QuavoRix.Controls
                 // Y of the edge at the tap's X by linear interpolation. Example: edge (0,0) to
                 // (10,20) and tap X 5 give 10. The edge counts only if it lies below the tap on
                 // screen, i.e. at a larger Y.
-                float x = (y1 - y2) / (x1 - x2) * (point.X - x2) + y2;
-                return x > point.Y;
+                float y = (y1 - y2) / (x1 - x2) * (point.X - x2) + y2;
+                return y > point.Y;
             }
             return false;
         }
@@ -444,18 +444,18 @@ namespace QuavoRix.Controls
             // 1. This is why each IndexOf result has 1 added before it is used as an array index.
             Array ctrlArray = new Control[Controls.Count + 1];
             Controls.CopyTo(ctrlArray, 1);
-            int PreviousIndex = Controls.IndexOf(QuavoRixStaticConstants.ChartControl) + 1; 
+            int ChartIndex = Controls.IndexOf(QuavoRixStaticConstants.ChartControl) + 1; 
             int NewsIndex = Controls.IndexOf(QuavoRixStaticConstants.NewsControl) + 1;
             int PieIndex= Controls.IndexOf(QuavoRixStaticConstants.PieControl) + 1;
             int LineIndex = Controls.IndexOf(QuavoRixStaticConstants.LineControl) + 1;
             for (int i = 1; i < ctrlArray.Length; ++i)
             {
-                if ((Control)ctrlArray.GetValue(i) == pictureBox) ((Control)ctrlArray.GetValue(PreviousIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
+                if ((Control)ctrlArray.GetValue(i) == pictureBox) ((Control)ctrlArray.GetValue(ChartIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
                 if ((Control)ctrlArray.GetValue(i) == pictureBoxP) ((Control)ctrlArray.GetValue(PieIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
                 if ((Control)ctrlArray.GetValue(i) == pictureBoxL) ((Control)ctrlArray.GetValue(LineIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
                 if ((Control)ctrlArray.GetValue(i) == lableText) ((Control)ctrlArray.GetValue(NewsIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
-                if ((Control)ctrlArray.GetValue(i) == PressValue) ((Control)ctrlArray.GetValue(PreviousIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
-                if ((Control)ctrlArray.GetValue(i) == PressDate) ((Control)ctrlArray.GetValue(PreviousIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
+                if ((Control)ctrlArray.GetValue(i) == PressValue) ((Control)ctrlArray.GetValue(ChartIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
+                if ((Control)ctrlArray.GetValue(i) == PressDate) ((Control)ctrlArray.GetValue(ChartIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
                 if ((Control)ctrlArray.GetValue(i) == PressValueP) ((Control)ctrlArray.GetValue(PieIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
                 if ((Control)ctrlArray.GetValue(i) == PressDateP) ((Control)ctrlArray.GetValue(PieIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
                 if ((Control)ctrlArray.GetValue(i) == PressValueL) ((Control)ctrlArray.GetValue(LineIndex)).Controls.Add((Control)ctrlArray.GetValue(i));
