@@ -164,7 +164,7 @@ namespace QuavoRix.Controls
             if (bFirstTap)
             {
                 lbBottomAnchor.Top = MainForm.quavoRixLogic.CalculateBottom();
-                QuavoRixLogicController.ChangeControls(new Size(Screen.PrimaryScreen.Bounds.Width, lbBottomAnchor.Top + 0));
+                QuavoRixLogicController.ChangeControls(new Size(Screen.PrimaryScreen.Bounds.Width, lbBottomAnchor.Top));
                 bFirstTap = false;
             }
         }
@@ -172,7 +172,6 @@ namespace QuavoRix.Controls
         private void DrawTabs(Graphics gr)
         {
             Brush brush = new SolidBrush(Color.White);
-            Brush brush2 = new SolidBrush(Color.Blue);
             GradientFill.Fill(gr, new Rectangle(0, 0, Screen.PrimaryScreen.Bounds.Width, (int)gr.MeasureString("Dummy", this.Font).Height * 2),
                 Color.FromArgb(51, 51, 51), Color.FromArgb(82, 82, 82), GradientFill.FillDirection.TopToBottom);
             // tabIndex is the column of the Line tab: 2 after Bar and Pie, 1 when the pie tab is
@@ -214,7 +213,6 @@ namespace QuavoRix.Controls
                                                         Screen.PrimaryScreen.Bounds.Width,
                                                         (int)gr.MeasureString("Dummy", this.Font).Height * 2);
             brush.Dispose();
-            brush2.Dispose();
         }
         #endregion
         private void pictureBox_Paint(object sender, PaintEventArgs e)
@@ -514,12 +512,12 @@ namespace QuavoRix.Controls
             pictureBox.Width = size;
             // The chart height is tied to the screen width, not the capped chart width. For
             // example, a 240-wide screen gives (int)(240 / 3.25) * 2 = 73 * 2 = 146.
-            pictureBox.Height = (int)((float)Screen.PrimaryScreen.Bounds.Width/(float)3.25) * 2;
+            pictureBox.Height = (int)((float)Screen.PrimaryScreen.Bounds.Width/3.25f) * 2;
             this.pictureBoxL.Location = this.pictureBox.Location;
             this.pictureBoxL.Size = this.pictureBox.Size;
             this.pictureBoxP.Size = this.pictureBox.Size;
             this.pictureBoxP.Top = nT - 15;
-            this.pictureBoxP.Height = (int)((float)Screen.PrimaryScreen.Bounds.Width / (float)3.25) * 2;
+            this.pictureBoxP.Height = (int)((float)Screen.PrimaryScreen.Bounds.Width / 3.25f) * 2;
             // The anchor label stays in the layout as the scroll extent's bottom mark; its text is
             // drawn in the background colour so it does not show.
             lbBottomAnchor.ForeColor = lbBottomAnchor.BackColor;
@@ -569,7 +567,7 @@ namespace QuavoRix.Controls
             }
             if (PictureImageP != null)
             {
-                pictureBoxP.Height = (int)((float)Screen.PrimaryScreen.Bounds.Width / (float)3.25) * 2;
+                pictureBoxP.Height = (int)((float)Screen.PrimaryScreen.Bounds.Width / 3.25f) * 2;
             }
             if (PictureImageL != null)
             {
@@ -622,7 +620,6 @@ namespace QuavoRix.Controls
         public bool Contains(Point point, Point[] cornerPoints)
         {
             int cnt = 0;
-            float x = point.X, y = point.Y;
 
             for (int i = 1; i < cornerPoints.Length; i++)
             {
