@@ -584,7 +584,7 @@ namespace QuavoRix.BL
             DetailPanel.Controls.Add(LineControl);
         }
 
-        private void Activate_Button_KeyDown(object sender, EventArgs e)
+        private void Activate_Button_Click(object sender, EventArgs e)
         {
             ActivateinOptions(1);
         }
@@ -607,8 +607,8 @@ namespace QuavoRix.BL
             Activate_Button.Visible = false;
             Activate_Button.Location = new Point(15, (optionsPanel.cbNotify.Bottom + 2));
             // Called on every visit to Options, so the handler is removed before it is added again.
-            Activate_Button.Click -= new EventHandler(Activate_Button_KeyDown);
-            Activate_Button.Click += new EventHandler(Activate_Button_KeyDown);
+            Activate_Button.Click -= new EventHandler(Activate_Button_Click);
+            Activate_Button.Click += new EventHandler(Activate_Button_Click);
             OptionsPanel.Controls.Add(Activate_Button);
         }
 
@@ -653,7 +653,7 @@ namespace QuavoRix.BL
             }
         }
 
-        private void Activate_mButton_KeyDown(object sender, EventArgs e)
+        private void Activate_mButton_Click(object sender, EventArgs e)
         {
             ActivateDevice(1);
         }
@@ -805,8 +805,8 @@ namespace QuavoRix.BL
 
             // miActivate is one shared item that is added again on every visit. Removing the
             // handler before adding it keeps one click from running activation several times.
-            this.miActivate.Click -= new EventHandler(Activate_Button_KeyDown);
-            this.miActivate.Click += new EventHandler(Activate_Button_KeyDown);
+            this.miActivate.Click -= new EventHandler(Activate_Button_Click);
+            this.miActivate.Click += new EventHandler(Activate_Button_Click);
             miMenu.MenuItems.Add(this.miActivate);
 
 
@@ -837,7 +837,7 @@ namespace QuavoRix.BL
             mMenuMenu.MenuItems.Add(mMenuHome);
             MenuItem mMenuActivate = new MenuItem();
             mMenuActivate.Text = "Activate";
-            mMenuActivate.Click += new EventHandler(Activate_mButton_KeyDown);
+            mMenuActivate.Click += new EventHandler(Activate_mButton_Click);
             mMenuMenu.MenuItems.Add(mMenuActivate);
 
             mainForm.Menu = mMenu;          
