@@ -422,8 +422,7 @@ namespace QuavoRix.BL
             try
             {
                 IntPtr HKLM = Registry.GetRootKey(Registry.HKey.LOCAL_MACHINE);
-                string GuId = (string)Registry.GetValue(HKLM, "QuavoRix", "GUID");
-                return GuId;
+                return (string)Registry.GetValue(HKLM, "QuavoRix", "GUID");
             }
             catch
             {
@@ -442,8 +441,7 @@ namespace QuavoRix.BL
             try
             {
                 IntPtr HKLM = Registry.GetRootKey(Registry.HKey.LOCAL_MACHINE);
-                string Id = (string)Registry.GetValue(HKLM, "QuavoRix", "ID");
-                return Id;
+                return (string)Registry.GetValue(HKLM, "QuavoRix", "ID");
             }
             catch
             {

@@ -95,8 +95,7 @@ namespace QuavoRix.Util
             try
             {
                 // Only a missing file returns null; other load errors propagate.
-                Bitmap bmp = new Bitmap(sTempFName);
-                img = (Image)bmp;
+                img = new Bitmap(sTempFName);
             }
             catch (FileNotFoundException)
             {

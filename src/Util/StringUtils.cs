@@ -20,9 +20,7 @@ namespace QuavoRix.Util
             int index = uri.LastIndexOf("/", indexQuestionMark - 1);
             string id = uri.Substring(index + 1, indexQuestionMark - index - 1);
 
-            int result = Convert.ToInt32(id);
-
-            return result;
+            return Convert.ToInt32(id);
         }
 
         /// <summary>
