@@ -524,7 +524,7 @@ namespace QuavoRix.Controls {
 
 		public void Notify() {
 
-			string imya = "";
+			string titles = "";
 			StringBuilder sb = new StringBuilder();
 
 			if (listofpreviousindicators.Count < 1)
@@ -547,15 +547,15 @@ namespace QuavoRix.Controls {
 
 			if (listtonotify.Count > 0) {
 				for (int i = 0; i < listtonotify.Count; i++) {
-					imya += listtonotify[i];
-					imya += ", ";
+					titles += listtonotify[i];
+					titles += ", ";
 				}
 				Notification.Visible = true;
 				// Drops the trailing ", " added after the last title; this only runs when at least
 				// one title was appended, so the string is always at least two characters long.
-				imya = imya.Substring(0, imya.Length - 2);
+				titles = titles.Substring(0, titles.Length - 2);
 				sb.Append("<html><body>");
-				sb.Append("<font color=\"#0000FF\"><b>KPI(s) that fell below expectations:<br> " + imya + "</b></font>");
+				sb.Append("<font color=\"#0000FF\"><b>KPI(s) that fell below expectations:<br> " + titles + "</b></font>");
 				sb.Append("<br><form method=\"GET\" action=notify>");
 				sb.Append("<br><input type=button name='cmd:2' value='Close'>");
 				sb.Append("<input type='submit' value='View'>");
