@@ -515,7 +515,7 @@ namespace QuavoRix.BL
                 MessageBox.Show(StatusDescription, "Connection Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 fallbackToCache = true;
             }
@@ -535,7 +535,7 @@ namespace QuavoRix.BL
                     kpiPanel_.SetKPI(kpi);
                 }
             }
-           catch (Exception ex)
+           catch (Exception)
             {
                 MessageBox.Show("Could Not Load Cache Data", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
             }
