@@ -5,7 +5,7 @@ namespace QuavoRix.DM
 {
     public class Errors
     {
-        private string intCode;//int
+        private string strCode;//int
         private string strMessage;//nvarchar
 
         /// <summary>
@@ -13,14 +13,14 @@ namespace QuavoRix.DM
         /// </summary>
         public Errors(XmlNode root, XmlNamespaceManager xnsm)
         {
-            intCode = XmlUtils.GetNodeStringValue(root, "ErrorCode", xnsm);
+            strCode = XmlUtils.GetNodeStringValue(root, "ErrorCode", xnsm);
             strMessage = XmlUtils.GetNodeStringValue(root, "ErrorMessage", xnsm);
         }
 
         public string Code
         {
-            get { return intCode; }
-            set { intCode = value; }
+            get { return strCode; }
+            set { strCode = value; }
         }
 
         public string ErrorMessage
